@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Net;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 
@@ -84,5 +87,21 @@ namespace BubbleExpert
 
         [DataMember()]
         public string customer_email;
+    }
+
+    /// <summary>
+    /// Asks the licence server about a licence and reads its JSON reply into AppLicense.
+    /// </summary>
+    public static class AppLicenseJsonHandler
+    {
+        public static AppLicense CheckLicense(string serverUrl, string licenseName, string licenseKey)
+        {
+            string url = serverUrl + "?item_name=" + Uri.EscapeDataString(licenseName) + "&license=" + Uri.EscapeDataString(licenseKey);
+            using (WebClient client = new WebClient())
+            using (MemoryStream reply = new MemoryStream(client.DownloadData(url)))
+            {
+                return (AppLicense)new DataContractJsonSerializer(typeof(AppLicense)).ReadObject(reply);
+            }
+        }
     }
 }

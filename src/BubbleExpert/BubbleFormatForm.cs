@@ -217,7 +217,7 @@ namespace BubbleExpert
             bubbleFormat.uNumberIncrement = System.Convert.ToUInt16(this.textBoxBubbleNumberIncrement.Text);
             // Font size follows the smaller side of the shape; for example, 84 wide by 126 high
             // gives 84 / 42 = 2.
-            float size = (System.Math.Min)(bubbleFormat.fShapeWidth, bubbleFormat.fShapeHeight) / 42;
+            float size = System.Math.Min(bubbleFormat.fShapeWidth, bubbleFormat.fShapeHeight) / 42;
             bubbleFormat.fFontSize = size;
 
             bubbleFormat.uStrokeColorLL    = System.Convert.ToUInt32(this.textBoxBubbleStrokeColorLL.Text, 16);
