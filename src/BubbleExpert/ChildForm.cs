@@ -96,6 +96,9 @@ namespace BubbleExpert
       pdfCreator.FireContextSensitiveMenu += new Amyuni.PDFCreator.OnFireContextSensitiveMenuDelegate(pdfCreator_FireContextSensitiveMenu);
       pdfCreator.FireLoadPage      += new Amyuni.PDFCreator.OnFireLoadPageDelegate(pdfCreator_FireLoadPage);
       pdfCreator.FireMouseDown     += new Amyuni.PDFCreator.OnFireMouseDownDelegate(pdfCreator_FireMouseDown);
+      pdfCreator.FireMouseUp       += new Amyuni.PDFCreator.OnFireMouseUpDelegate(pdfCreator_FireMouseUp);
+      pdfCreator.FireKeyDown       += new Amyuni.PDFCreator.OnFireKeyDownDelegate(pdfCreator_FireKeyDown);
+      pdfCreator.FireKeyUp         += new Amyuni.PDFCreator.OnFireKeyUpDelegate(pdfCreator_FireKeyUp);
       pdfCreator.FireMouseRightButtonDown += new Amyuni.PDFCreator.OnFireMouseRightButtonDownDelegate(pdfCreator_FireMouseRightButtonDown);
       pdfCreator.FireMouseMove += new Amyuni.PDFCreator.OnFireMouseMoveDelegate(pdfCreator_FireMouseMove);
       pdfCreator.FireNewObject     += new Amyuni.PDFCreator.OnFireNewObjectDelegate(pdfCreator_FireNewObject);
@@ -174,7 +177,7 @@ namespace BubbleExpert
         if( m_openedFileStream == null) 
         {
           m_openedFileStream = new FileStream( csFilename, FileMode.Create, FileAccess.Write);
-          
+          b = pdfCreator.Document.Save( m_openedFileStream, 0);
         } 
         else if( csFilename != m_openedFileStream.Name) 
         {
@@ -722,11 +725,15 @@ namespace BubbleExpert
         
         foreach (Amyuni.PDFCreator.IacObject topBubble in bubbleList)
         {
-            if (topBubble != null)
+            if (topBubble != null && isBubbleShape(topBubble))
             {
                 using (frmSubBubble frm = new frmSubBubble(this))
                 {
-                    frm.ShowDialog(this);
+                    Amyuni.PDFCreator.IacObject oText = pdfCreator.Document.ObjectByName(topBubble.Name.Replace("_S", "_T"));
+                    if (frm.ShowDialog(this) == DialogResult.OK && frm.subLabel != "" && oText != null)
+                    {
+                        oText.AttributeByName("Text").Value = getBubbleNumber(topBubble.Name) + frm.subLabel;
+                    }
                 }
             }
         }
@@ -2329,7 +2336,7 @@ namespace BubbleExpert
                             {
                                 BubbleFormat tempFormat = parent.bubbleFormat;
 
-                                Amyuni.PDFCreator.IacObject tempLine = createNewObject(Amyuni.PDFCreator.IacObjectType.actObjectTypeArrow, selectedBubble.Name.Replace("_S", "_L"), pageNumer);
+                                Amyuni.PDFCreator.IacObject tempLine = createNewObject(Amyuni.PDFCreator.IacObjectType.actObjectTypeArrow, sNewBubbleNumber.Replace("_S", "_L"), pageNumer);
                                 if (tempLine != null)
                                 {
                                     tempLine.AttributeByName("ArrowWidth").Value = tempFormat.fStrokeWidthLL;
@@ -2544,7 +2551,7 @@ namespace BubbleExpert
                     sBubbleNumber = sortedList.Values[idx].Substring(0, sortedList.Values[idx].IndexOf('_') + 2);
                     insertNumber = (uint)getBubbleNumber(sBubbleNumber);
                 }
-                Amyuni.PDFCreator.IacObject o = pdfCreator.Document.ObjectByName(sortedList.Values[idx]);
+                Amyuni.PDFCreator.IacObject o = pdfCreator.Document.ObjectByName(sortedList.Values[Math.Max(idx, 0)]);
                 nPageNumber = o.PageNumber;
 
                 string sNewBubbleNumber = BUBBLE_NAME + ++insertNumber + "_S";
@@ -2901,9 +2908,9 @@ namespace BubbleExpert
     
     private void getSelectedObjectsList()     // get a list of selected objects
     {
+        selectedObjects.Clear();
         for (int pg = 1; pg <= pdfCreator.Document.PageCount; pg ++)
         {
-            selectedObjects.Clear();
             Amyuni.PDFCreator.IacPage    page = pdfCreator.Document.GetPage(pg);
             Amyuni.PDFCreator.IacAttribute attr = page.AttributeByName("Objects");
             ArrayList list = (ArrayList)attr.Value;

@@ -82,9 +82,9 @@ namespace BubbleExpert
 			table.Attribute("Columns").Value = cols;
 			table.Attribute("Rows").Value = rows;
 
-			for (int r = 0; r <= rows; r++)
+			for (int r = 0; r < rows; r++)
 			{
-				for (int c = 0; c <= cols; c++)
+				for (int c = 0; c < cols; c++)
 				{
 					IacObject cell = doc.ObjectByName("acTypeTable.Cells[" + r + "," + c + "]");
 					cell.AttributeByName("HorzBorders").Value = 3;

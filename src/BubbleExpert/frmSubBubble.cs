@@ -19,6 +19,7 @@ namespace BubbleExpert
         private TextBox textBoxBubbleStartNumber;
         private GroupBox groupBoxRadio;
         private Button button1;
+        public string subLabel = "";
 
         public frmSubBubble(ChildForm parent)
         {
@@ -97,8 +98,17 @@ namespace BubbleExpert
             textBoxBubbleStartNumber.Text = "1";
         }
 
+        /// <summary>
+        /// Hands back the sub label: the letter as it is, a number after a point; an empty box
+        /// gives no label.
+        /// </summary>
         private void button1_Click(object sender, EventArgs e)
         {
+            if (radioSubLetter.Checked)
+                subLabel = textBoxBubbleStartLetter.Text;
+            else if (textBoxBubbleStartNumber.Text != "")
+                subLabel = "." + textBoxBubbleStartNumber.Text;
+            DialogResult = DialogResult.OK;
         }
 
         protected override void Dispose(bool disposing)
@@ -159,7 +169,7 @@ namespace BubbleExpert
             btnResetStartNumber.UseVisualStyleBackColor = false;
             btnResetStartNumber.Visible = false;
             btnResetStartNumber.Click += btnResetStartNumber_Click;
-            btnResetStartNumber.KeyPress += btnResetStartNumber_KeyPress;
+            textBoxBubbleStartNumber.KeyPress += btnResetStartNumber_KeyPress;
             radioSubNumber.AutoSize = true;
             radioSubNumber.Location = new Point(6, 43);
             radioSubNumber.Name = "radioSubNumber";
