@@ -1,0 +1,172 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BubbleExpert;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BubbleExpert.Tests
+{
+    /// <summary>
+    /// Drives the program as a user does: menus, tool buttons, clicks and keys on a document's
+    /// control (in page twips, 15 to a pixel), and the dialogs and message boxes it shows.
+    /// </summary>
+    static class Ui
+    {
+        public static readonly string Folder = Path.Combine(Path.GetTempPath(), "bubble-expert-tests");
+
+        /// <summary>
+        /// The main window as the program starts it, with the default format: its saved format is
+        /// kept in a folder of the tests' own.
+        /// </summary>
+        public static AppForm StartApp()
+        {
+            Directory.CreateDirectory(Folder);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
+            File.Delete(Path.Combine(Folder, "BubbleExpert", "BubbleFormat.bin"));
+            AppForm app = new AppForm();
+            app.Show();
+            Application.DoEvents();
+            return app;
+        }
+
+        public static void Close(AppForm app)
+        {
+            foreach (Form child in app.MdiChildren)
+            {
+                Get<Amyuni.PDFCreator.PDFCreator>(child, "pdfCreator").Document.Modified = false;
+            }
+            app.Close();
+            app.Dispose();
+        }
+
+        public static ToolStripMenuItem MenuItem(AppForm app, params string[] path)
+        {
+            ToolStripItemCollection items = Get<MenuStrip>(app, "menuStrip").Items;
+            ToolStripMenuItem item = null;
+            foreach (string text in path)
+            {
+                item = items.OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == text);
+                items = item.DropDownItems;
+            }
+            return item;
+        }
+
+        public static void Menu(AppForm app, params string[] path)
+        {
+            MenuItem(app, path).PerformClick();
+            Application.DoEvents();
+        }
+
+        public static ToolStripButton Tool(AppForm app, string text)
+        {
+            return Get<ToolStrip>(app, "toolStrip").Items.OfType<ToolStripButton>().Single(b => b.Text == text);
+        }
+
+        public static ChildForm NewDocument(AppForm app)
+        {
+            Menu(app, "File", "New");
+            return (ChildForm)app.ActiveMdiChild;
+        }
+
+        static void raise(Control control, string method, EventArgs args)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { args });
+            Application.DoEvents();
+        }
+
+        public static void MouseDown(ChildForm child, int x, int y, MouseButtons button = MouseButtons.Left)
+        {
+            raise(child.pdfCreator, "OnMouseDown", new MouseEventArgs(button, 1, x / 15, y / 15, 0));
+        }
+
+        public static void Click(ChildForm child, int x, int y, MouseButtons button = MouseButtons.Left)
+        {
+            MouseDown(child, x, y, button);
+            raise(child.pdfCreator, "OnMouseUp", new MouseEventArgs(button, 1, x / 15, y / 15, 0));
+        }
+
+        public static void Drag(ChildForm child, int x, int y, int toX, int toY)
+        {
+            MouseDown(child, x, y);
+            raise(child.pdfCreator, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, toX / 15, toY / 15, 0));
+            raise(child.pdfCreator, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, toX / 15, toY / 15, 0));
+        }
+
+        public static void Key(ChildForm child, Keys key)
+        {
+            raise(child.pdfCreator, "OnKeyDown", new KeyEventArgs(key));
+            raise(child.pdfCreator, "OnKeyUp", new KeyEventArgs(key));
+        }
+
+        /// <summary>
+        /// Acts on the next form of type T that shows, such as a modal dialog, while the program
+        /// waits for it.
+        /// </summary>
+        public static void WhenShown<T>(Action<T> act) where T : Form
+        {
+            WhenShown(f => f is T, f => act((T)f));
+        }
+
+        static void WhenShown(Func<Form, bool> match, Action<Form> act)
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
+                if (form != null)
+                {
+                    timer.Dispose();
+                    act(form);
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// Answers the next message box with the button of that text, and gives its buttons'
+        /// texts to seen.
+        /// </summary>
+        public static void Answer(string button, Action<string[]> seen = null)
+        {
+            WhenShown(f => f.GetType().Name.Contains("MessageBox"), form =>
+            {
+                Timer wait = new Timer { Interval = 100 };
+                wait.Tick += (sender, e) =>
+                {
+                    wait.Dispose();
+                    Button[] buttons = form.Controls.OfType<Button>().ToArray();
+                    if (seen != null) seen(buttons.Select(b => b.Text).ToArray());
+                    buttons.First(b => b.Text.Replace("&", "") == button).PerformClick();
+                };
+                wait.Start();
+            });
+        }
+
+        public static T Get<T>(object o, string field)
+        {
+            for (Type type = o.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo info = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (info != null) return (T)info.GetValue(o);
+            }
+            throw new MissingFieldException(field);
+        }
+
+        public static string[] Names(ChildForm child, int page = 1)
+        {
+            return child.getCurrentObjectList(page).Cast<Amyuni.PDFCreator.IacObject>().Select(o => o.Name).ToArray();
+        }
+
+        public static string TempFile(string name)
+        {
+            Directory.CreateDirectory(Folder);
+            string path = Path.Combine(Folder, name);
+            File.Delete(path);
+            return path;
+        }
+    }
+}
