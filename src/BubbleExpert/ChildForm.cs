@@ -151,13 +151,14 @@ namespace BubbleExpert
     /// </summary>
     public void closeChild()
     {
-      // Close opened file now to avoid an additional call to Document.Close() later
-      //
-      if( m_openedFileStream != null)  m_openedFileStream.Dispose();
-
       setReadOnly( false);
 
       Close();
+
+      // Close opened file now, after the save that closing may ask for, to avoid an additional
+      // call to Document.Close() later
+      //
+      if( m_openedFileStream != null)  m_openedFileStream.Dispose();
     }
 
     /// <summary>

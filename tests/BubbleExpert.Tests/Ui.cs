@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -111,15 +112,18 @@ namespace BubbleExpert.Tests
             WhenShown(f => f is T, f => act((T)f));
         }
 
+        static HashSet<Form> handled = new HashSet<Form>();
+
         static void WhenShown(Func<Form, bool> match, Action<Form> act)
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
             {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && !handled.Contains(f) && match(f));
                 if (form != null)
                 {
                     timer.Dispose();
+                    handled.Add(form);
                     act(form);
                 }
             };
@@ -143,6 +147,18 @@ namespace BubbleExpert.Tests
                     buttons.First(b => b.Text.Replace("&", "") == button).PerformClick();
                 };
                 wait.Start();
+            });
+        }
+
+        /// <summary>
+        /// Types the path into the next file dialog and presses its Save or Open button.
+        /// </summary>
+        public static void ChooseFile(string path, string button = "Save")
+        {
+            WhenShown(f => f.GetType().Name == "DialogForm", form =>
+            {
+                form.Controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
+                form.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
             });
         }
 
