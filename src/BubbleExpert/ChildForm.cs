@@ -2036,6 +2036,7 @@ namespace BubbleExpert
         BubbleFormat bubbleFormat = parent.bubbleFormat;
 
         ArrayList bubbleList = getBubblesAtLocation(x, y);
+        selectedBubble = null;      // the bubble of an earlier line or action is not this one
 
         foreach (Amyuni.PDFCreator.IacObject o in bubbleList)
         {
@@ -3047,7 +3048,7 @@ namespace BubbleExpert
                     {
                         bSelected = o.Selected;
 
-                        name = o.Name.Substring(0, BUBBLE_NAME.Length) + "_S";
+                        name = o.Name.Substring(0, o.Name.IndexOf('_')) + "_S";
                         sTextName = name.Replace("_S", "_T");
                         sLineName = name.Replace("_S", "_L");
 

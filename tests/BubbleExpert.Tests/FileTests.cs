@@ -7,34 +7,6 @@ namespace BubbleExpert.Tests
 {
     public class FileTests
     {
-        /// <summary>
-        /// A PDF drawing of two pages, as the stand-in reads it: two blank pages.
-        /// </summary>
-        static string twoPagePdf(string name)
-        {
-            string path = Ui.TempFile(name);
-            File.WriteAllText(path, "%PDF-1.4\n1 0 obj << /Type /Pages /Kids [2 0 R 3 0 R] /Count 2 >> endobj\n"
-                + "2 0 obj << /Type /Page /Parent 1 0 R >> endobj\n3 0 obj << /Type /Page /Parent 1 0 R >> endobj\n%%EOF\n");
-            return path;
-        }
-
-        static ChildForm open(AppForm app, string path)
-        {
-            Ui.ChooseFile(path, "Open");
-            Ui.Menu(app, "File", "Open...");
-            return (ChildForm)app.ActiveMdiChild;
-        }
-
-        static void addBubbles(AppForm app, ChildForm child, params int[] xs)
-        {
-            Ui.Tool(app, "Add").PerformClick();
-            foreach (int x in xs)
-            {
-                Ui.Click(child, x, 3000);
-            }
-            app.setBubbleActionStateNone();
-        }
-
         [Fact]
         public void NewOpensABlankOnePageDocumentWindow()
         {
@@ -54,13 +26,11 @@ namespace BubbleExpert.Tests
             AppForm app = Ui.StartApp();
             ChildForm child = Ui.NewDocument(app);
             child.pdfCreator.Document.CurrentPage.CreateObject(Amyuni.PDFCreator.IacObjectType.actObjectTypeLine, "Line1");
-            addBubbles(app, child, 1500, 3000);
-            child.selectedBubble = null;
-            child.updateBubbleDuplicates();
+            Ui.AddBubbles(app, child, 1500, 3000);
             Assert.True(child.Save(path));
             child.closeChild();
 
-            child = open(app, path);
+            child = Ui.Open(app, path);
 
             Assert.Equal(path, child.Text);
             Assert.Equal(path, child.m_filename);
@@ -88,18 +58,18 @@ namespace BubbleExpert.Tests
         [Fact]
         public void SaveWritesADrawingAsBeAndItOpensAgainWithTheSameMarkersOnTheSamePages()
         {
-            string pdf = twoPagePdf("plan.pdf");
+            string pdf = Ui.TwoPagePdf("plan.pdf");
             string be = Ui.TempFile("plan.be");
             AppForm app = Ui.StartApp();
-            ChildForm child = open(app, pdf);
+            ChildForm child = Ui.Open(app, pdf);
             Assert.Equal(2, child.pdfCreator.Document.PageCount);
-            addBubbles(app, child, 1500);
+            Ui.AddBubbles(app, child, 1500);
             Ui.Key(child, Keys.PageDown);
-            addBubbles(app, child, 4500);
+            Ui.AddBubbles(app, child, 4500);
 
             Ui.Menu(app, "File", "Save");
             child.closeChild();
-            child = open(app, be);
+            child = Ui.Open(app, be);
 
             Assert.Equal(new[] { "Bubble1_S", "Bubble1_T" }, Ui.Names(child, 1));
             Assert.Equal(new[] { "Bubble2_S", "Bubble2_T" }, Ui.Names(child, 2));
@@ -114,7 +84,7 @@ namespace BubbleExpert.Tests
             string be = Ui.TempFile("new.be");
             AppForm app = Ui.StartApp();
             ChildForm child = Ui.NewDocument(app);
-            addBubbles(app, child, 1500);
+            Ui.AddBubbles(app, child, 1500);
             Ui.ChooseFile(be);
 
             Ui.Menu(app, "File", "Save");
@@ -133,14 +103,14 @@ namespace BubbleExpert.Tests
             string path = Ui.TempFile(name);
             AppForm app = Ui.StartApp();
             ChildForm child = Ui.NewDocument(app);
-            addBubbles(app, child, 1500);
+            Ui.AddBubbles(app, child, 1500);
             Ui.ChooseFile(path);
 
             Ui.Menu(app, "File", command);
 
             Assert.Equal(path, child.m_filename);
             child.closeChild();
-            Assert.Equal(new[] { "Bubble1_S", "Bubble1_T" }, Ui.Names(open(app, path)));
+            Assert.Equal(new[] { "Bubble1_S", "Bubble1_T" }, Ui.Names(Ui.Open(app, path)));
             Ui.Close(app);
         }
 
@@ -152,14 +122,14 @@ namespace BubbleExpert.Tests
             ChildForm child = Ui.NewDocument(app);
             child.Save(path);
             child.closeChild();
-            child = open(app, path);
-            addBubbles(app, child, 1500);
+            child = Ui.Open(app, path);
+            Ui.AddBubbles(app, child, 1500);
             Ui.Answer("Yes");
 
             Ui.Menu(app, "File", "Close");
 
             Assert.Empty(app.MdiChildren);
-            Assert.Equal(new[] { "Bubble1_S", "Bubble1_T" }, Ui.Names(open(app, path)));
+            Assert.Equal(new[] { "Bubble1_S", "Bubble1_T" }, Ui.Names(Ui.Open(app, path)));
             Ui.Close(app);
         }
 
@@ -167,8 +137,8 @@ namespace BubbleExpert.Tests
         public void ExitAsksForEveryChangedWindowAndCloses()
         {
             AppForm app = Ui.StartApp();
-            addBubbles(app, Ui.NewDocument(app), 1500);
-            addBubbles(app, Ui.NewDocument(app), 1500);
+            Ui.AddBubbles(app, Ui.NewDocument(app), 1500);
+            Ui.AddBubbles(app, Ui.NewDocument(app), 1500);
             int asked = 0;
             Ui.Answer("No", buttons => asked++);
             Ui.Answer("No", buttons => asked++);

@@ -73,6 +73,40 @@ namespace BubbleExpert.Tests
             return (ChildForm)app.ActiveMdiChild;
         }
 
+        /// <summary>
+        /// A PDF drawing of two pages, as the stand-in reads it: two blank pages.
+        /// </summary>
+        public static string TwoPagePdf(string name)
+        {
+            string path = TempFile(name);
+            File.WriteAllText(path, "%PDF-1.4\n1 0 obj << /Type /Pages /Kids [2 0 R 3 0 R] /Count 2 >> endobj\n"
+                + "2 0 obj << /Type /Page /Parent 1 0 R >> endobj\n3 0 obj << /Type /Page /Parent 1 0 R >> endobj\n%%EOF\n");
+            return path;
+        }
+
+        /// <summary>
+        /// File > Open... of the path.
+        /// </summary>
+        public static ChildForm Open(AppForm app, string path)
+        {
+            ChooseFile(path, "Open");
+            Menu(app, "File", "Open...");
+            return (ChildForm)app.ActiveMdiChild;
+        }
+
+        /// <summary>
+        /// Places bubbles with the Add tool, at y = 3000 and each x given.
+        /// </summary>
+        public static void AddBubbles(AppForm app, ChildForm child, params int[] xs)
+        {
+            Tool(app, "Add").PerformClick();
+            foreach (int x in xs)
+            {
+                Click(child, x, 3000);
+            }
+            app.setBubbleActionStateNone();
+        }
+
         static void raise(Control control, string method, EventArgs args)
         {
             typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { args });
@@ -95,6 +129,11 @@ namespace BubbleExpert.Tests
             MouseDown(child, x, y);
             raise(child.pdfCreator, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, toX / 15, toY / 15, 0));
             raise(child.pdfCreator, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, toX / 15, toY / 15, 0));
+        }
+
+        public static void Move(ChildForm child, int x, int y)
+        {
+            raise(child.pdfCreator, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x / 15, y / 15, 0));
         }
 
         public static void Key(ChildForm child, Keys key)
