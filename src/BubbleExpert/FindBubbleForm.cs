@@ -60,16 +60,18 @@ namespace BubbleExpert
             if (listBoxItems.SelectedItems.Count == 0)
             {
                 MessageBox.Show(this, "Choose one or more items first.");
-                DialogResult = DialogResult.None;
                 return;
             }
             chooseAction(sender);
+            DialogResult = DialogResult.OK;
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            listBoxItems.ClearSelected();
-            listBoxItems_SelectedIndexChanged(sender, e);
+            foreach (string name in listBoxItems.Items)
+            {
+                selectItem(name, false);
+            }
         }
 
         private void InitializeComponent()
@@ -110,7 +112,6 @@ namespace BubbleExpert
             // 
             // btnDelete
             // 
-            this.btnDelete.DialogResult = DialogResult.OK;
             this.btnDelete.Location = new Point(76, 234);
             this.btnDelete.Name = "btnDelete";
             this.btnDelete.Size = new Size(58, 23);
@@ -120,7 +121,6 @@ namespace BubbleExpert
             // 
             // btnCopy
             // 
-            this.btnCopy.DialogResult = DialogResult.OK;
             this.btnCopy.Location = new Point(140, 206);
             this.btnCopy.Name = "btnCopy";
             this.btnCopy.Size = new Size(58, 23);

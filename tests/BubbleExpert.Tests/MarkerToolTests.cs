@@ -7,16 +7,6 @@ namespace BubbleExpert.Tests
 {
     public class MarkerToolTests
     {
-        static IacObject find(ChildForm child, string name)
-        {
-            return child.pdfCreator.Document.ObjectByName(name);
-        }
-
-        static string[] selected(ChildForm child)
-        {
-            return Ui.Names(child).Where(n => find(child, n).Selected).ToArray();
-        }
-
         static void insertAfter(int listIndex, bool updateSequence = false, string button = "btnOK")
         {
             Ui.WhenShown<InsertBubbleForm>(f =>
@@ -45,10 +35,10 @@ namespace BubbleExpert.Tests
             Ui.AddBubbles(app, child, 1500, 3000, 4500);
 
             Assert.Equal(new[] { "Bubble1_S", "Bubble1_T", "Bubble3_S", "Bubble3_T", "Bubble5_S", "Bubble5_T" }, Ui.Names(child));
-            IacObject shape = find(child, "Bubble3_S");
+            IacObject shape = Ui.Find(child, "Bubble3_S");
             Assert.Equal(new System.Drawing.Rectangle(3000 - 120, 3000 - 120, 240, 240), shape.Coordinates);
             Assert.Equal(0xFF332211u, (uint)shape.AttributeByName("BackColor").Value);
-            Assert.Equal("3", (string)find(child, "Bubble3_T").AttributeByName("Text").Value);
+            Assert.Equal("3", (string)Ui.Find(child, "Bubble3_T").AttributeByName("Text").Value);
             Ui.Close(app);
         }
 
@@ -64,10 +54,10 @@ namespace BubbleExpert.Tests
 
             Ui.Click(child, 1500, 6000);
 
-            Assert.Equal(6000 - 120, find(child, "Bubble2_S").Coordinates.Y);
-            Assert.Equal(3000 - 120, find(child, "Bubble3_S").Coordinates.X);
-            Assert.Equal(4500 - 120, find(child, "Bubble4_S").Coordinates.X);
-            Assert.NotNull(find(child, "Bubble4_L"));
+            Assert.Equal(6000 - 120, Ui.Find(child, "Bubble2_S").Coordinates.Y);
+            Assert.Equal(3000 - 120, Ui.Find(child, "Bubble3_S").Coordinates.X);
+            Assert.Equal(4500 - 120, Ui.Find(child, "Bubble4_S").Coordinates.X);
+            Assert.NotNull(Ui.Find(child, "Bubble4_L"));
             Assert.Equal(9, Ui.Names(child).Length);
             Ui.Close(app);
         }
@@ -83,9 +73,9 @@ namespace BubbleExpert.Tests
 
             Ui.Click(child, 1500, 6000);
 
-            Assert.Equal(6000 - 120, find(child, "Bubble1_S").Coordinates.Y);
-            Assert.Equal(1500 - 120, find(child, "Bubble2_S").Coordinates.X);
-            Assert.Equal(3000 - 120, find(child, "Bubble3_S").Coordinates.X);
+            Assert.Equal(6000 - 120, Ui.Find(child, "Bubble1_S").Coordinates.Y);
+            Assert.Equal(1500 - 120, Ui.Find(child, "Bubble2_S").Coordinates.X);
+            Assert.Equal(3000 - 120, Ui.Find(child, "Bubble3_S").Coordinates.X);
             Ui.Close(app);
         }
 
@@ -102,9 +92,9 @@ namespace BubbleExpert.Tests
 
             Ui.Click(child, 1500, 6000);
 
-            Assert.Equal(6000 - 120, find(child, "Bubble3_S").Coordinates.Y);
-            Assert.Equal(4500 - 120, find(child, "Bubble4_S").Coordinates.X);
-            Assert.Null(find(child, "Bubble5_S"));
+            Assert.Equal(6000 - 120, Ui.Find(child, "Bubble3_S").Coordinates.Y);
+            Assert.Equal(4500 - 120, Ui.Find(child, "Bubble4_S").Coordinates.X);
+            Assert.Null(Ui.Find(child, "Bubble5_S"));
             Ui.Close(app);
         }
 
@@ -150,10 +140,10 @@ namespace BubbleExpert.Tests
             Ui.Click(child, 4500, 3000);
             Ui.Click(child, 6000, 3000);
 
-            IacObject line = find(child, "Bubble1_L");
+            IacObject line = Ui.Find(child, "Bubble1_L");
             Assert.Equal(IacObjectType.actObjectTypeArrow, (IacObjectType)line.AttributeByName("ObjectType").Value);
             Assert.Equal(new System.Drawing.Rectangle(1620, 3000, 1380, 0), line.Coordinates);
-            Assert.Equal(new System.Drawing.Rectangle(4620, 3000, 1380, 0), find(child, "Bubble2_L").Coordinates);
+            Assert.Equal(new System.Drawing.Rectangle(4620, 3000, 1380, 0), Ui.Find(child, "Bubble2_L").Coordinates);
             Assert.Equal(AppForm.bubbleActionStateENUM.leaderline1, app.bubbleActionState.state);
             Assert.True(app.toolStripButtonBubbleLeaderLine.Checked);
 
@@ -176,7 +166,7 @@ namespace BubbleExpert.Tests
 
             Ui.Click(child, 1500, 3000);
 
-            Assert.Equal(new[] { "Bubble1_S", "Bubble1_T", "Bubble1_L" }, selected(child));
+            Assert.Equal(new[] { "Bubble1_S", "Bubble1_T", "Bubble1_L" }, Ui.Selected(child));
             Ui.Close(app);
         }
 
@@ -193,7 +183,7 @@ namespace BubbleExpert.Tests
             Ui.Click(child, 1520, 3000);
 
             Assert.Equal(new[] { "All", "Top" }, buttons);
-            Assert.Equal(new[] { "Bubble2_S", "Bubble2_T" }, selected(child));
+            Assert.Equal(new[] { "Bubble2_S", "Bubble2_T" }, Ui.Selected(child));
             Ui.Close(app);
         }
 
@@ -208,7 +198,7 @@ namespace BubbleExpert.Tests
 
             Ui.Key(child, Keys.Escape);
 
-            Assert.Empty(selected(child));
+            Assert.Empty(Ui.Selected(child));
             Assert.Equal(AppForm.bubbleActionStateENUM.none, app.bubbleActionState.state);
             Assert.False(Ui.Tool(app, "Select").Checked);
             Ui.Close(app);
@@ -231,7 +221,7 @@ namespace BubbleExpert.Tests
             Ui.Key(child, Keys.Delete);
 
             Assert.Equal(new[] { "Bubble1_S", "Bubble1_T" }, Ui.Names(child));
-            Assert.Equal(3000 - 120, find(child, "Bubble1_S").Coordinates.X);
+            Assert.Equal(3000 - 120, Ui.Find(child, "Bubble1_S").Coordinates.X);
             Ui.Close(app);
         }
 
@@ -247,7 +237,7 @@ namespace BubbleExpert.Tests
             Ui.Key(child, Keys.Right);
             Ui.Key(child, Keys.Up);
 
-            Assert.Equal(new System.Drawing.Point(1500 - 120 + 12, 3000 - 120 - 12), find(child, "Bubble1_S").Coordinates.Location);
+            Assert.Equal(new System.Drawing.Point(1500 - 120 + 12, 3000 - 120 - 12), Ui.Find(child, "Bubble1_S").Coordinates.Location);
             Ui.Close(app);
         }
 
@@ -270,16 +260,16 @@ namespace BubbleExpert.Tests
             AppForm app = Ui.StartApp();
             ChildForm child = Ui.NewDocument(app);
             Ui.AddBubbles(app, child, 1500, 3000);
-            find(child, "Bubble1_S").Selected = true;
-            find(child, "Bubble1_T").Selected = true;
+            Ui.Find(child, "Bubble1_S").Selected = true;
+            Ui.Find(child, "Bubble1_T").Selected = true;
             child.pdfCreator.DoCommandTool(IacCommandTool.actXCommandToolClipboardCopy);
             child.pdfCreator.DoCommandTool(IacCommandTool.actXCommandToolClipboardPaste);
-            Assert.NotNull(find(child, "Bubble1_S1"));
+            Assert.NotNull(Ui.Find(child, "Bubble1_S1"));
 
             child.updateBubbleDuplicates();
 
             Assert.Equal(new[] { "Bubble1_S", "Bubble1_T", "Bubble2_S", "Bubble2_T", "Bubble3_S", "Bubble3_T" }, Ui.Names(child).OrderBy(n => n).ToArray());
-            Assert.Equal("3", (string)find(child, "Bubble3_T").AttributeByName("Text").Value);
+            Assert.Equal("3", (string)Ui.Find(child, "Bubble3_T").AttributeByName("Text").Value);
             Assert.Equal(4u, child.currentBubbleNumber);
             Ui.Close(app);
         }

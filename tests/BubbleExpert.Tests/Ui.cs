@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Amyuni.PDFCreator;
 using BubbleExpert;
 using Xunit;
 
@@ -25,6 +26,11 @@ namespace BubbleExpert.Tests
         /// </summary>
         public static AppForm StartApp()
         {
+            foreach (Timer pending in timers)
+            {
+                pending.Dispose();
+            }
+            timers.Clear();
             Directory.CreateDirectory(Folder);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
             File.Delete(Path.Combine(Folder, "BubbleExpert", "BubbleFormat.bin"));
@@ -115,6 +121,7 @@ namespace BubbleExpert.Tests
 
         public static void MouseDown(ChildForm child, int x, int y, MouseButtons button = MouseButtons.Left)
         {
+            child.Activate();
             raise(child.pdfCreator, "OnMouseDown", new MouseEventArgs(button, 1, x / 15, y / 15, 0));
         }
 
@@ -152,10 +159,20 @@ namespace BubbleExpert.Tests
         }
 
         static HashSet<Form> handled = new HashSet<Form>();
+        static List<Timer> timers = new List<Timer>();
+
+        /// <summary>
+        /// Runs the action once the program waits again, such as in a dialog it shows.
+        /// </summary>
+        public static void Later(Action act)
+        {
+            WhenShown(f => true, f => act());
+        }
 
         static void WhenShown(Func<Form, bool> match, Action<Form> act)
         {
             Timer timer = new Timer { Interval = 50 };
+            timers.Add(timer);
             timer.Tick += (sender, e) =>
             {
                 Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && !handled.Contains(f) && match(f));
@@ -209,6 +226,16 @@ namespace BubbleExpert.Tests
                 if (info != null) return (T)info.GetValue(o);
             }
             throw new MissingFieldException(field);
+        }
+
+        public static IacObject Find(ChildForm child, string name)
+        {
+            return child.pdfCreator.Document.ObjectByName(name);
+        }
+
+        public static string[] Selected(ChildForm child)
+        {
+            return Names(child).Where(n => Find(child, n).Selected).ToArray();
         }
 
         public static string[] Names(ChildForm child, int page = 1)
