@@ -113,40 +113,40 @@ namespace BubbleExpert.Tests
             app.setBubbleActionStateNone();
         }
 
-        static void raise(Control control, string method, EventArgs args)
+        public static void Raise(Control control, string method, EventArgs args)
         {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { args });
+            control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { args });
             Application.DoEvents();
         }
 
         public static void MouseDown(ChildForm child, int x, int y, MouseButtons button = MouseButtons.Left)
         {
             child.Activate();
-            raise(child.pdfCreator, "OnMouseDown", new MouseEventArgs(button, 1, x / 15, y / 15, 0));
+            Raise(child.pdfCreator, "OnMouseDown", new MouseEventArgs(button, 1, x / 15, y / 15, 0));
         }
 
         public static void Click(ChildForm child, int x, int y, MouseButtons button = MouseButtons.Left)
         {
             MouseDown(child, x, y, button);
-            raise(child.pdfCreator, "OnMouseUp", new MouseEventArgs(button, 1, x / 15, y / 15, 0));
+            Raise(child.pdfCreator, "OnMouseUp", new MouseEventArgs(button, 1, x / 15, y / 15, 0));
         }
 
         public static void Drag(ChildForm child, int x, int y, int toX, int toY)
         {
             MouseDown(child, x, y);
-            raise(child.pdfCreator, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, toX / 15, toY / 15, 0));
-            raise(child.pdfCreator, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, toX / 15, toY / 15, 0));
+            Raise(child.pdfCreator, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, toX / 15, toY / 15, 0));
+            Raise(child.pdfCreator, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, toX / 15, toY / 15, 0));
         }
 
         public static void Move(ChildForm child, int x, int y)
         {
-            raise(child.pdfCreator, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x / 15, y / 15, 0));
+            Raise(child.pdfCreator, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x / 15, y / 15, 0));
         }
 
         public static void Key(ChildForm child, Keys key)
         {
-            raise(child.pdfCreator, "OnKeyDown", new KeyEventArgs(key));
-            raise(child.pdfCreator, "OnKeyUp", new KeyEventArgs(key));
+            Raise(child.pdfCreator, "OnKeyDown", new KeyEventArgs(key));
+            Raise(child.pdfCreator, "OnKeyUp", new KeyEventArgs(key));
         }
 
         /// <summary>
@@ -207,15 +207,24 @@ namespace BubbleExpert.Tests
         }
 
         /// <summary>
+        /// Presses the button of that text in the next common dialog (file, colour) that shows,
+        /// after doing before to it.
+        /// </summary>
+        public static void PressInDialog(string button, Action<Form> before = null)
+        {
+            WhenShown(f => f.GetType().Name == "DialogForm", form =>
+            {
+                if (before != null) before(form);
+                form.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+            });
+        }
+
+        /// <summary>
         /// Types the path into the next file dialog and presses its Save or Open button.
         /// </summary>
         public static void ChooseFile(string path, string button = "Save")
         {
-            WhenShown(f => f.GetType().Name == "DialogForm", form =>
-            {
-                form.Controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
-                form.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
-            });
+            PressInDialog(button, form => form.Controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path);
         }
 
         public static T Get<T>(object o, string field)
