@@ -85,6 +85,8 @@ namespace Amyuni.PDFCreator
             type = objectType;
             Name = objectName;
             AttributeByName("ObjectType").value = objectType;
+            if (objectType == IacObjectType.actObjectTypeFrame)
+                AttributeByName("FrameType").value = 1;     // a rectangle frame
         }
 
         public string Name { get; set; }
