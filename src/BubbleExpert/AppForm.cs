@@ -450,6 +450,7 @@ namespace BubbleExpert
             this.toolStripTextBoxPrompt.Name = "toolStripTextBoxPrompt";
             this.toolStripTextBoxPrompt.ReadOnly = true;
             this.toolStripTextBoxPrompt.Size = new System.Drawing.Size(260, 25);
+            this.toolStripTextBoxPrompt.TextBox.MinimumSize = new System.Drawing.Size(260, 0);    // an empty box keeps its width
             this.toolStrip.Items.AddRange(new ToolStripItem[] {
                 toolButton("Select", bubbleActionStateENUM.select, toolStripButtonBubble_Click),
                 toolButton("Add", bubbleActionStateENUM.add, toolStripButtonBubble_Click),
