@@ -214,21 +214,6 @@ namespace BubbleExpert
             DoOperationSave();
         }
 
-        private void saveAsBEToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            activeChild?.SaveAsBE();
-        }
-
-        private void saveAsPDFToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            activeChild?.SaveAsPDF();
-        }
-
-        private void closeToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            activeChild?.closeChild();
-        }
-
         private void exitToolStripMenuItem_Click(object sender, EventArgs e)
         {
             foreach (ChildForm child in MdiChildren)
@@ -260,79 +245,24 @@ namespace BubbleExpert
             }
         }
 
-        private void selectAllBubblesToolStripMenuItem_Click(object sender, EventArgs e)
+        /// <summary>
+        /// Edit All unlocks every object of the document, and locks the drawing again.
+        /// </summary>
+        private void editAll(ChildForm child)
         {
-            activeChild?.selectAllBubbles();
+            child.setReadOnly(child.bEditAll);
+            editAllToolStripMenuItem.Checked = child.bEditAll;
         }
 
-        private void removeBubblesFromSelectionToolStripMenuItem_Click(object sender, EventArgs e)
+        private void insertTable(ChildForm child)
         {
-            activeChild?.removeBubblesFromSelection();
-        }
-
-        private void deleteSelectedBubblesToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            activeChild?.deleteSelectedBubbles();
-        }
-
-        private void updateSequenceToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            activeChild?.updateBubbleSequence();
-        }
-
-        private void findBubbleToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            activeChild?.findBubble();
-        }
-
-        private void alignToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            activeChild?.alignBubbles((int)((ToolStripItem)sender).Tag);
-        }
-
-        private void selectAllObjectsToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            activeChild?.selectAllNonBubbles();
-        }
-
-        private void deleteSelectedObjectsToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            activeChild?.deleteSelectedObjects();
-        }
-
-        private void findObjectToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            activeChild?.findObject();
-        }
-
-        private void pasteObjectsToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            activeChild?.pasteObjects();
-        }
-
-        private void editAllToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            ChildForm child = activeChild;
-            if (child != null)
-            {
-                child.setReadOnly(child.bEditAll);
-            }
-            AppForm_MdiChildActivate(sender, e);
-        }
-
-        private void insertTableToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            ChildForm child = activeChild;
-            if (child != null)
-            {
-                Table table = new Table(child);
-                table.name = ChildForm.NON_BUBBLE_NAME + "-" + child.getCurrentObjectList().Count + "-table";
-                table.x = 1440;
-                table.y = 1440;
-                table.width = 2880;
-                table.height = 1440;
-                table.create();
-            }
+            Table table = new Table(child);
+            table.name = ChildForm.NON_BUBBLE_NAME + "-" + child.getCurrentObjectList().Count + "-table";
+            table.x = 1440;
+            table.y = 1440;
+            table.width = 2880;
+            table.height = 1440;
+            table.create();
         }
 
         private void licenseDetailsToolStripMenuItem_Click(object sender, EventArgs e)
@@ -393,11 +323,18 @@ namespace BubbleExpert
             return button;
         }
 
-        private ToolStripMenuItem alignItem(string text, int side)
+        /// <summary>
+        /// A command on the active document window.
+        /// </summary>
+        private EventHandler onChild(Action<ChildForm> command)
         {
-            ToolStripMenuItem item = new ToolStripMenuItem(text, null, alignToolStripMenuItem_Click);
-            item.Tag = side;
-            return item;
+            return (sender, e) =>
+            {
+                if (activeChild != null)
+                {
+                    command(activeChild);
+                }
+            };
         }
 
         private void InitializeComponent()
@@ -406,7 +343,7 @@ namespace BubbleExpert
             this.toolStrip = new ToolStrip();
             this.toolStripTextBoxPrompt = new ToolStripTextBox();
             this.toolStripButtonBubbleLeaderLine = toolButton("Leader Line", bubbleActionStateENUM.leaderline1, toolStripButtonBubble_Click);
-            this.editAllToolStripMenuItem = new ToolStripMenuItem("&Edit All", null, editAllToolStripMenuItem_Click);
+            this.editAllToolStripMenuItem = new ToolStripMenuItem("&Edit All", null, onChild(editAll));
             this.alignToolStripMenuItem = new ToolStripMenuItem("&Align");
             this.menuStrip.SuspendLayout();
             this.toolStrip.SuspendLayout();
@@ -418,29 +355,33 @@ namespace BubbleExpert
                 new ToolStripMenuItem("&New", null, newToolStripMenuItem_Click, Keys.Control | Keys.N),
                 new ToolStripMenuItem("&Open...", null, openToolStripMenuItem_Click, Keys.Control | Keys.O),
                 new ToolStripMenuItem("&Save", null, saveToolStripMenuItem_Click, Keys.Control | Keys.S),
-                new ToolStripMenuItem("Save As &BE...", null, saveAsBEToolStripMenuItem_Click),
-                new ToolStripMenuItem("Save As &PDF...", null, saveAsPDFToolStripMenuItem_Click),
-                new ToolStripMenuItem("&Close", null, closeToolStripMenuItem_Click),
+                new ToolStripMenuItem("Save As &BE...", null, onChild(child => child.SaveAsBE())),
+                new ToolStripMenuItem("Save As &PDF...", null, onChild(child => child.SaveAsPDF())),
+                new ToolStripMenuItem("&Close", null, onChild(child => child.closeChild())),
                 new ToolStripMenuItem("E&xit", null, exitToolStripMenuItem_Click)));
             this.alignToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
-                alignItem("&Left", 1), alignItem("&Center", 2), alignItem("&Right", 3),
-                alignItem("&Top", 4), alignItem("&Middle", 5), alignItem("&Bottom", 6) });
+                new ToolStripMenuItem("&Left", null, onChild(child => child.alignBubbles(1))),
+                new ToolStripMenuItem("&Center", null, onChild(child => child.alignBubbles(2))),
+                new ToolStripMenuItem("&Right", null, onChild(child => child.alignBubbles(3))),
+                new ToolStripMenuItem("&Top", null, onChild(child => child.alignBubbles(4))),
+                new ToolStripMenuItem("&Middle", null, onChild(child => child.alignBubbles(5))),
+                new ToolStripMenuItem("&Bottom", null, onChild(child => child.alignBubbles(6))) });
             this.alignToolStripMenuItem.Enabled = false;
             this.menuStrip.Items.Add(new ToolStripMenuItem("&Bubbles", null,
                 new ToolStripMenuItem("&Format...", null, formatToolStripMenuItem_Click),
-                new ToolStripMenuItem("Select &All Bubbles", null, selectAllBubblesToolStripMenuItem_Click),
-                new ToolStripMenuItem("&Remove Bubbles From Selection", null, removeBubblesFromSelectionToolStripMenuItem_Click),
-                new ToolStripMenuItem("&Delete Selected Bubbles", null, deleteSelectedBubblesToolStripMenuItem_Click),
+                new ToolStripMenuItem("Select &All Bubbles", null, onChild(child => child.selectAllBubbles())),
+                new ToolStripMenuItem("&Remove Bubbles From Selection", null, onChild(child => child.removeBubblesFromSelection())),
+                new ToolStripMenuItem("&Delete Selected Bubbles", null, onChild(child => child.deleteSelectedBubbles())),
                 this.alignToolStripMenuItem,
-                new ToolStripMenuItem("&Update Sequence", null, updateSequenceToolStripMenuItem_Click),
-                new ToolStripMenuItem("Fi&nd Bubble...", null, findBubbleToolStripMenuItem_Click)));
+                new ToolStripMenuItem("&Update Sequence", null, onChild(child => child.updateBubbleSequence())),
+                new ToolStripMenuItem("Fi&nd Bubble...", null, onChild(child => child.findBubble()))));
             this.menuStrip.Items.Add(new ToolStripMenuItem("&Objects", null,
-                new ToolStripMenuItem("Select &All Objects", null, selectAllObjectsToolStripMenuItem_Click),
-                new ToolStripMenuItem("&Delete Selected Objects", null, deleteSelectedObjectsToolStripMenuItem_Click),
-                new ToolStripMenuItem("Fi&nd Object...", null, findObjectToolStripMenuItem_Click),
-                new ToolStripMenuItem("&Paste Objects", null, pasteObjectsToolStripMenuItem_Click),
+                new ToolStripMenuItem("Select &All Objects", null, onChild(child => child.selectAllNonBubbles())),
+                new ToolStripMenuItem("&Delete Selected Objects", null, onChild(child => child.deleteSelectedObjects())),
+                new ToolStripMenuItem("Fi&nd Object...", null, onChild(child => child.findObject())),
+                new ToolStripMenuItem("&Paste Objects", null, onChild(child => child.pasteObjects())),
                 this.editAllToolStripMenuItem,
-                new ToolStripMenuItem("Insert &Table", null, insertTableToolStripMenuItem_Click)));
+                new ToolStripMenuItem("Insert &Table", null, onChild(insertTable))));
             this.menuStrip.Items.Add(new ToolStripMenuItem("&Help", null,
                 new ToolStripMenuItem("&License Details...", null, licenseDetailsToolStripMenuItem_Click)));
             this.menuStrip.Name = "menuStrip";
