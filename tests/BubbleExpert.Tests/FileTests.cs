@@ -74,6 +74,8 @@ namespace BubbleExpert.Tests
             Assert.Equal(new[] { "Bubble1_S", "Bubble1_T" }, Ui.Names(child, 1));
             Assert.Equal(new[] { "Bubble2_S", "Bubble2_T" }, Ui.Names(child, 2));
             Assert.Equal(4500 - 120, child.pdfCreator.Document.ObjectByName("Bubble2_S").Coordinates.X);
+            Assert.Equal("2", (string)child.pdfCreator.Document.ObjectByName("Bubble2_T").AttributeByName("Text").Value);
+            Assert.Equal(1f, (float)child.pdfCreator.Document.ObjectByName("Bubble2_S").AttributeByName("StrokeWidth").Value);
             Assert.False(child.pdfCreator.Document.Modified);
             Ui.Close(app);
         }

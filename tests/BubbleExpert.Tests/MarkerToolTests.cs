@@ -31,6 +31,10 @@ namespace BubbleExpert.Tests
             app.bubbleFormat.uNumberIncrement = 2;
             app.bubbleFormat.uFillColor = 0xFF112233;
             ChildForm child = Ui.NewDocument(app);
+            Ui.Tool(app, "Add").PerformClick();
+            Assert.Equal("click where to add a bubble", app.toolStripTextBoxPrompt.Text);
+            Ui.Tool(app, "Add").PerformClick();
+            Assert.Equal(AppForm.bubbleActionStateENUM.none, app.bubbleActionState.state);
 
             Ui.AddBubbles(app, child, 1500, 3000, 4500);
 
