@@ -27,13 +27,6 @@ namespace BubbleExpert.Tests
             Ui.Raise(textBox, "OnLeave", EventArgs.Empty);
         }
 
-        static bool keyRefused(BubbleFormatForm f, string box, char key)
-        {
-            KeyPressEventArgs e = new KeyPressEventArgs(key);
-            Ui.Raise(Ui.Get<TextBox>(f, box), "OnKeyPress", e);
-            return e.Handled;
-        }
-
         [Fact]
         public void OKWithChangeFutureBubblesAppliesToNewBubblesOnly()
         {
@@ -212,16 +205,16 @@ namespace BubbleExpert.Tests
             {
                 refused = new[]
                 {
-                    keyRefused(f, "textBoxBubbleStrokeColor", 'A'),
-                    keyRefused(f, "textBoxBubbleStrokeWidth", '.'),
-                    keyRefused(f, "textBoxBubbleStartNumber", '7'),
-                    keyRefused(f, "textBoxBubbleStrokeColor", '\b'),
-                    keyRefused(f, "textBoxBubbleStrokeColor", 'G'),
-                    keyRefused(f, "textBoxBubbleShapeWidth", 'x'),
-                    keyRefused(f, "textBoxBubbleNumberIncrement", '.'),
+                    Ui.KeyRefused(f, "textBoxBubbleStrokeColor", 'A'),
+                    Ui.KeyRefused(f, "textBoxBubbleStrokeWidth", '.'),
+                    Ui.KeyRefused(f, "textBoxBubbleStartNumber", '7'),
+                    Ui.KeyRefused(f, "textBoxBubbleStrokeColor", '\b'),
+                    Ui.KeyRefused(f, "textBoxBubbleStrokeColor", 'G'),
+                    Ui.KeyRefused(f, "textBoxBubbleShapeWidth", 'x'),
+                    Ui.KeyRefused(f, "textBoxBubbleNumberIncrement", '.'),
                 };
                 Ui.Get<TextBox>(f, "textBoxBubbleFillColor").Text = "12";
-                Assert.False(keyRefused(f, "textBoxBubbleFillColor", 'f'));
+                Assert.False(Ui.KeyRefused(f, "textBoxBubbleFillColor", 'f'));
             });
 
             Assert.Equal(new[] { true, false, false, false, true, true, true }, refused);

@@ -35,13 +35,6 @@ namespace BubbleExpert.Tests
             return opened;
         }
 
-        static bool keyRefused(frmSubBubble f, string box, char key)
-        {
-            KeyPressEventArgs e = new KeyPressEventArgs(key);
-            Ui.Raise(Ui.Get<TextBox>(f, box), "OnKeyPress", e);
-            return e.Handled;
-        }
-
         [Fact]
         public void ALetterOnBubbleFourGivesFourA()
         {
@@ -119,17 +112,17 @@ namespace BubbleExpert.Tests
             string folded = null;
             answer(f =>
             {
-                bool upper = keyRefused(f, "textBoxBubbleStartLetter", 'B');
+                bool upper = Ui.KeyRefused(f, "textBoxBubbleStartLetter", 'B');
                 folded = Ui.Get<TextBox>(f, "textBoxBubbleStartLetter").Text;
                 refused = new[]
                 {
                     upper,
-                    keyRefused(f, "textBoxBubbleStartLetter", 'c'),
-                    keyRefused(f, "textBoxBubbleStartNumber", '7'),
-                    keyRefused(f, "textBoxBubbleStartNumber", 'x'),
+                    Ui.KeyRefused(f, "textBoxBubbleStartLetter", 'c'),
+                    Ui.KeyRefused(f, "textBoxBubbleStartNumber", '7'),
+                    Ui.KeyRefused(f, "textBoxBubbleStartNumber", 'x'),
                 };
                 Ui.Get<TextBox>(f, "textBoxBubbleStartLetter").Text = "";
-                Assert.True(keyRefused(f, "textBoxBubbleStartLetter", '3'));
+                Assert.True(Ui.KeyRefused(f, "textBoxBubbleStartLetter", '3'));
                 f.Close();
             });
 

@@ -143,6 +143,16 @@ namespace BubbleExpert.Tests
             Raise(child.pdfCreator, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x / 15, y / 15, 0));
         }
 
+        /// <summary>
+        /// Types the key into the text box of the form, and tells whether the box refused it.
+        /// </summary>
+        public static bool KeyRefused(Form form, string box, char key)
+        {
+            KeyPressEventArgs e = new KeyPressEventArgs(key);
+            Raise(Get<TextBox>(form, box), "OnKeyPress", e);
+            return e.Handled;
+        }
+
         public static void Key(ChildForm child, Keys key)
         {
             Raise(child.pdfCreator, "OnKeyDown", new KeyEventArgs(key));
