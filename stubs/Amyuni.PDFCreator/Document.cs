@@ -141,10 +141,13 @@ namespace Amyuni.PDFCreator
             doc.Changed(false);
         }
 
-        internal int Number(string attributeName)
+        /// <summary>
+        /// The number an attribute holds, whatever its type; 0 when it holds none.
+        /// </summary>
+        internal float Number(string attributeName)
         {
             IacAttribute a;
-            return attributes.TryGetValue(attributeName, out a) && a.value is IConvertible && !(a.value is string) ? Convert.ToInt32(a.value) : 0;
+            return attributes.TryGetValue(attributeName, out a) && a.value is IConvertible && !(a.value is string) ? Convert.ToSingle(a.value) : 0;
         }
 
         internal bool Locked
@@ -158,13 +161,10 @@ namespace Amyuni.PDFCreator
         internal void AttributeChanged(string attributeName)
         {
             if (attributeName == "Left" || attributeName == "Top" || attributeName == "Right" || attributeName == "Bottom")
-                coordinates = Rectangle.FromLTRB(Number("Left"), Number("Top"), Number("Right"), Number("Bottom"));
+                coordinates = Rectangle.FromLTRB((int)Number("Left"), (int)Number("Top"), (int)Number("Right"), (int)Number("Bottom"));
             if (attributeName == "Rows" || attributeName == "Columns")
             {
-                cells = new IacObject[Math.Max(1, Number("Rows")), Math.Max(1, Number("Columns"))];
-                for (int r = 0; r < cells.GetLength(0); r++)
-                    for (int c = 0; c < cells.GetLength(1); c++)
-                        cells[r, c] = new IacObject(doc, IacObjectType.actObjectTypeCell, "");
+                cells = Grid(Math.Max(1, (int)Number("Rows")), Math.Max(1, (int)Number("Columns")), (r, c) => new IacObject(doc, IacObjectType.actObjectTypeCell, ""));
             }
             doc.Changed(attributeName != "Locked");
         }
@@ -176,13 +176,20 @@ namespace Amyuni.PDFCreator
             foreach (IacAttribute a in attributes.Values)
                 o.AttributeByName(a.name).value = a.value;
             if (cells != null)
-            {
-                o.cells = new IacObject[cells.GetLength(0), cells.GetLength(1)];
-                for (int r = 0; r < cells.GetLength(0); r++)
-                    for (int c = 0; c < cells.GetLength(1); c++)
-                        o.cells[r, c] = cells[r, c].Clone(target);
-            }
+                o.cells = Grid(cells.GetLength(0), cells.GetLength(1), (r, c) => cells[r, c].Clone(target));
             return o;
+        }
+
+        /// <summary>
+        /// A table's cells, row by row.
+        /// </summary>
+        internal static IacObject[,] Grid(int rows, int cols, Func<int, int, IacObject> cell)
+        {
+            IacObject[,] grid = new IacObject[rows, cols];
+            for (int r = 0; r < rows; r++)
+                for (int c = 0; c < cols; c++)
+                    grid[r, c] = cell(r, c);
+            return grid;
         }
     }
 
@@ -421,12 +428,7 @@ namespace Amyuni.PDFCreator
             }
             int rows = reader.ReadInt32(), cols = reader.ReadInt32();
             if (rows > 0)
-            {
-                o.cells = new IacObject[rows, cols];
-                for (int r = 0; r < rows; r++)
-                    for (int c = 0; c < cols; c++)
-                        o.cells[r, c] = ReadObject(reader);
-            }
+                o.cells = IacObject.Grid(rows, cols, (r, c) => ReadObject(reader));
             return o;
         }
     }
