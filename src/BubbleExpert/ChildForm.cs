@@ -2669,6 +2669,7 @@ namespace BubbleExpert
                     addBubble(x, y, currentBubbleNumber, nPageNumber, parent.bubbleFormat, false);
 
                     currentBubbleNumber = temp;
+                    pdfCreator.Document.AutoRefresh = true;
                     
                 }
                 if (frm.bUpdateBubbleSequence)

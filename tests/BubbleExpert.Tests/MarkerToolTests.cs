@@ -63,6 +63,7 @@ namespace BubbleExpert.Tests
             Assert.Equal(4500 - 120, Ui.Find(child, "Bubble4_S").Coordinates.X);
             Assert.NotNull(Ui.Find(child, "Bubble4_L"));
             Assert.Equal(9, Ui.Names(child).Length);
+            Assert.True(child.pdfCreator.Document.AutoRefresh);
             Ui.Close(app);
         }
 
