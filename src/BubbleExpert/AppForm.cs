@@ -220,6 +220,10 @@ namespace BubbleExpert
             {
                 child.Activate();
                 child.closeChild();
+                if (!child.IsDisposed)
+                {
+                    return;     // the user cancelled: the program stays open
+                }
             }
             Close();
         }

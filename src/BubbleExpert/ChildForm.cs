@@ -151,9 +151,18 @@ namespace BubbleExpert
     /// </summary>
     public void closeChild()
     {
+      bool    editAll = bEditAll;
       setReadOnly( false);
 
       Close();
+
+      // A cancelled close keeps the window, its file and its locks
+      //
+      if( !IsDisposed)
+      {
+        setReadOnly( !editAll);
+        return;
+      }
 
       // Close opened file now, after the save that closing may ask for, to avoid an additional
       // call to Document.Close() later
@@ -3425,6 +3434,12 @@ namespace BubbleExpert
                 if (dr == DialogResult.Yes)
                 {
                     parent.DoOperationSave();
+                }
+                else if (dr == DialogResult.Cancel)
+                {
+                    e.Cancel = true;
+                    bClosing = false;
+                    return;
                 }
             }
             if (this != null)

@@ -117,21 +117,33 @@ namespace BubbleExpert.Tests
         }
 
         [Fact]
-        public void CloseAsksToSaveAChangedDocumentAndYesSavesIt()
+        public void CloseAsksToSaveAChangedDocumentCancelKeepsItAndYesSavesIt()
         {
             string path = Ui.TempFile("close.be");
             AppForm app = Ui.StartApp();
             ChildForm child = Ui.NewDocument(app);
+            child.pdfCreator.Document.CurrentPage.CreateObject(Amyuni.PDFCreator.IacObjectType.actObjectTypeLine, "Line1");
             child.Save(path);
             child.closeChild();
             child = Ui.Open(app, path);
             Ui.AddBubbles(app, child, 1500);
+            Ui.Answer("Cancel");
+
+            Ui.Menu(app, "File", "Close");
+
+            Assert.Same(child, app.ActiveMdiChild);
+            Assert.True(child.pdfCreator.Document.Modified);
+            Assert.True((bool)Ui.Find(child, "Line1").AttributeByName("Locked").Value);
+            long saved = new FileInfo(path).Length;
+            Ui.Menu(app, "File", "Save");
+            Assert.True(new FileInfo(path).Length > saved);
+            Ui.AddBubbles(app, child, 3000);
             Ui.Answer("Yes");
 
             Ui.Menu(app, "File", "Close");
 
             Assert.Empty(app.MdiChildren);
-            Assert.Equal(new[] { "Bubble1_S", "Bubble1_T" }, Ui.Names(Ui.Open(app, path)));
+            Assert.Equal(new[] { "Line1", "Bubble1_S", "Bubble1_T", "Bubble2_S", "Bubble2_T" }, Ui.Names(Ui.Open(app, path)));
             Ui.Close(app);
         }
 
@@ -142,12 +154,18 @@ namespace BubbleExpert.Tests
             Ui.AddBubbles(app, Ui.NewDocument(app), 1500);
             Ui.AddBubbles(app, Ui.NewDocument(app), 1500);
             int asked = 0;
-            Ui.Answer("No", buttons => asked++);
+            Ui.Answer("Cancel", buttons => { asked++; Ui.Answer("No", more => asked++); });
+
+            Ui.Menu(app, "File", "Exit");
+
+            Assert.Equal(1, asked);
+            Assert.Equal(2, app.MdiChildren.Length);
+            Assert.True(app.Visible);
             Ui.Answer("No", buttons => asked++);
 
             Ui.Menu(app, "File", "Exit");
 
-            Assert.Equal(2, asked);
+            Assert.Equal(3, asked);
             Assert.True(app.IsDisposed || !app.Visible);
         }
     }
