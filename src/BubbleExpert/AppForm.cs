@@ -386,6 +386,8 @@ namespace BubbleExpert
                 new ToolStripMenuItem("&Paste Objects", null, onChild(child => child.pasteObjects())),
                 this.editAllToolStripMenuItem,
                 new ToolStripMenuItem("Insert &Table", null, onChild(insertTable))));
+            // the check shows the active window's Edit All whenever the menu opens
+            ((ToolStripMenuItem)this.editAllToolStripMenuItem.OwnerItem).DropDownOpening += new EventHandler(this.AppForm_MdiChildActivate);
             this.menuStrip.Items.Add(new ToolStripMenuItem("&Help", null,
                 new ToolStripMenuItem("&License Details...", null, licenseDetailsToolStripMenuItem_Click)));
             this.menuStrip.Name = "menuStrip";

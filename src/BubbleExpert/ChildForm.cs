@@ -1733,11 +1733,11 @@ namespace BubbleExpert
             Amyuni.PDFCreator.IacObject obj = (Amyuni.PDFCreator.IacObject)o;
             
             string sObj = getObjectTypeString(obj);
-            obj.Name = "BubbleExpertObject-" + oldCount + "-" + sObj;
+            obj.Name = "BubbleExpertObject-" + n + "-" + sObj;
             obj.Selected = true;
         }
 
-        if (newCount > oldCount)
+        if (newCount > 0)
         {
             parent.toolStripTextBoxPrompt.Text = newCount + " objects pasted";
         }

@@ -66,26 +66,36 @@ namespace BubbleExpert.Tests
         }
 
         [Fact]
-        public void CutAndCopyObjectToolsThenPasteObjectsPutsThemOnTheCurrentPageSelected()
+        public void CopyAndCutObjectToolsThenPasteObjectsPutsThemOnTheCurrentPageSelectedEachUnderItsOwnName()
         {
             AppForm app = Ui.StartApp();
             ChildForm child = Ui.Open(app, Ui.TwoPagePdf("objects.pdf"));
             draw(child, "Ellipse", 3000, 3000);
             draw(child, "Rectangle", 6000, 6000);
+            Ui.Tool(app, "Copy Object").PerformClick();
+            Ui.Click(child, 3500, 3300);
+            Ui.Click(child, 6500, 6300);
+
+            Ui.Menu(app, "Objects", "Paste Objects");
+            Ui.Menu(app, "Objects", "Paste Objects");
+
+            string[] pasted = { "BubbleExpertObject-5-ellipse", "BubbleExpertObject-6-rectangle" };
+            Assert.Equal(new[] { "BubbleExpertObject-1-ellipse", "BubbleExpertObject-2-rectangle", "BubbleExpertObject-3-ellipse", "BubbleExpertObject-4-rectangle" }.Concat(pasted), Ui.Names(child));
+            Assert.Equal(pasted, Ui.Selected(child));
+            Assert.Equal("2 objects pasted", app.toolStripTextBoxPrompt.Text);
+            findObjects(3, "btnOK");
+            Ui.Menu(app, "Objects", "Find Object...");
+            Assert.Equal(new[] { "BubbleExpertObject-4-rectangle" }, Ui.Selected(child));
+            Ui.Key(child, Keys.Escape);
             Ui.Tool(app, "Cut Object").PerformClick();
             Ui.Click(child, 3500, 3300);
-            Assert.Equal(new[] { "BubbleExpertObject-2-rectangle" }, Ui.Names(child));
+            Assert.DoesNotContain("BubbleExpertObject-5-ellipse", Ui.Names(child));
             Ui.Key(child, Keys.PageDown);
 
             Ui.Menu(app, "Objects", "Paste Objects");
 
-            Assert.Equal(new[] { "BubbleExpertObject-0-ellipse" }, Ui.Names(child, 2));
-            Assert.True(Ui.Find(child, "BubbleExpertObject-0-ellipse").Selected);
-            Ui.Key(child, Keys.PageUp);
-            Ui.Tool(app, "Copy Object").PerformClick();
-            Ui.Click(child, 6500, 6300);
-            Ui.Menu(app, "Objects", "Paste Objects");
-            Assert.Equal(new[] { "BubbleExpertObject-2-rectangle", "BubbleExpertObject-1-rectangle" }, Ui.Names(child));
+            Assert.Equal(new[] { "BubbleExpertObject-1-ellipse" }, Ui.Names(child, 2));
+            Assert.True(((IacObject)child.getCurrentObjectList(2)[0]).Selected);
             Ui.Close(app);
         }
 
@@ -179,6 +189,15 @@ namespace BubbleExpert.Tests
             Ui.Menu(app, "Objects", "Edit All");
             Assert.False(Ui.MenuItem(app, "Objects", "Edit All").Checked);
             Assert.True((bool)Ui.Find(child, "Line1").AttributeByName("Locked").Value);
+
+            Ui.Menu(app, "Objects", "Edit All");
+            Ui.NewDocument(app);
+            child.BringToFront();       // as a click on its title bar or page does
+            Application.DoEvents();
+            Assert.Same(child, app.ActiveMdiChild);
+            Ui.MenuItem(app, "Objects").ShowDropDown();
+            Assert.True(Ui.MenuItem(app, "Objects", "Edit All").Checked);
+            Ui.MenuItem(app, "Objects").HideDropDown();
             Ui.Close(app);
         }
 
