@@ -14,7 +14,7 @@ namespace BubbleExpert.Tests
             string[] fields = null;
             Ui.WhenShown<FrmActivationDetails>(f =>
             {
-                fields = new[] { "text_name", "text_key", "text_success", "text_license_status", "text_activations" }.Select(n => Ui.Get<TextBox>(f, n).Text).ToArray();
+                fields = new[] { "text_name", "text_key", "text_item_name", "text_success", "text_license_status", "text_activations" }.Select(n => Ui.Get<TextBox>(f, n).Text).ToArray();
                 f.Close();
             });
 
@@ -23,7 +23,7 @@ namespace BubbleExpert.Tests
                 Ui.Menu(app, "Help", "License Details...");
             }
 
-            Assert.Equal(new[] { "Bubble Expert", "TEST-KEY", "false", "invalid", "0" }, fields);
+            Assert.Equal(new[] { "Bubble Expert", "TEST-KEY", "Bubble Expert", "false", "invalid", "0" }, fields);
             Ui.Close(app);
         }
 
