@@ -85,23 +85,21 @@ namespace BubbleExpert
             // write straight into bubbleFormat while the dialog is open.
             BubbleFormat.Copy(bfmt, this.bubbleFormatOrig);
 
-            // {0:X} drops leading zeros, so an alpha below 0x10 shows fewer than 8 digits;
-            // 0x0AFF0000 shows as AFF0000.
-            this.textBoxBubbleFillColor.Text        = string.Format("{0:X}", bubbleFormat.uFillColor);
+            this.textBoxBubbleFillColor.Text        = string.Format("{0:X8}", bubbleFormat.uFillColor);
             // The slider shows the fill colour's alpha byte, the top 8 bits, so it stays within
             // the slider's 0..255 range; 0x80FFFFFF gives 128.
             this.sliderBubbleFillTransparency.Value = System.Convert.ToInt32(bubbleFormat.uFillColor >> 24);
             this.pictureBoxFillColor.BackColor      = UintToColor(bubbleFormat.uFillColor);
 
-            this.textBoxBubbleStrokeColor.Text      = string.Format("{0:X}", bubbleFormat.uStrokeColor);
+            this.textBoxBubbleStrokeColor.Text      = string.Format("{0:X8}", bubbleFormat.uStrokeColor);
             this.pictureBoxStrokeColor.BackColor    = UintToColor(bubbleFormat.uStrokeColor);
 
-            this.textBoxBubbleFontColor.Text        = string.Format("{0:X}", bubbleFormat.uFontColor);
+            this.textBoxBubbleFontColor.Text        = string.Format("{0:X8}", bubbleFormat.uFontColor);
             this.pictureBoxFontColor.BackColor      = UintToColor(bubbleFormat.uFontColor);
 
             this.textBoxBubbleStrokeWidth.Text      = bubbleFormat.fStrokeWidth.ToString();
 
-            this.textBoxBubbleStrokeColorLL.Text    = string.Format("{0:X}", bubbleFormat.uStrokeColorLL);
+            this.textBoxBubbleStrokeColorLL.Text    = string.Format("{0:X8}", bubbleFormat.uStrokeColorLL);
             this.pictureBoxStrokeColorLL.BackColor  = UintToColor(bubbleFormat.uStrokeColorLL);
 
             this.textBoxBubbleStrokeWidthLL.Text    = bubbleFormat.fStrokeWidthLL.ToString();
@@ -371,7 +369,7 @@ namespace BubbleExpert
 
             picBox.BackColor = color;
 
-            txtBox.Text = string.Format("{0:X}", uColor);
+            txtBox.Text = string.Format("{0:X8}", uColor);
 
         }
 
@@ -383,7 +381,7 @@ namespace BubbleExpert
             if (txtBox.Text.Length < 8)
             {
                 MessageBox.Show("Color must be 8 digit ARGB color - first 2 digits are the alpha value");
-                txtBox.Text = string.Format("{0:X}", uColor);
+                txtBox.Text = string.Format("{0:X8}", uColor);
             }
             else
             {
@@ -427,7 +425,7 @@ namespace BubbleExpert
             {
                 uColor = ColorToUint(colorPicker.Color);
                 picBox.BackColor = colorPicker.Color;
-                txtBox.Text = string.Format("{0:X}", uColor);
+                txtBox.Text = string.Format("{0:X8}", uColor);
             }
             // The custom colours are copied back even when the picker is cancelled, so colours
             // defined there carry over to the next picker. The clone keeps the stored array

@@ -2025,10 +2025,15 @@ namespace BubbleExpert
                     }
                     if ((shape != null) && (frm.state == AppForm.bubbleActionStateENUM.delete))
                     {
-                        deleteBubble(shape.Coordinates.X, shape.Coordinates.Y, frm.bUpdate);
+                        deleteBubble(shape.Coordinates.X, shape.Coordinates.Y, false);
                     }
 
 
+                }
+                // the gaps close once every chosen marker is gone
+                if (frm.bUpdate)
+                {
+                    updateBubbleSequence(false);
                 }
             }
         }

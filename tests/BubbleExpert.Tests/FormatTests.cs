@@ -128,15 +128,18 @@ namespace BubbleExpert.Tests
         public void TheSliderSetsTheFillAlpha()
         {
             AppForm app = Ui.StartApp();
+            string text = null;
 
             format(app, f =>
             {
                 TrackBar slider = Ui.Get<TrackBar>(f, "sliderBubbleFillTransparency");
-                slider.Value = 128;
+                slider.Value = 10;
                 Ui.Raise(slider, "OnScroll", EventArgs.Empty);
+                text = Ui.Get<TextBox>(f, "textBoxBubbleFillColor").Text;
             });
 
-            Assert.Equal(0x80FFFFFFu, app.bubbleFormat.uFillColor);
+            Assert.Equal("0AFFFFFF", text);
+            Assert.Equal(0x0AFFFFFFu, app.bubbleFormat.uFillColor);
             Ui.Close(app);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Amyuni.PDFCreator;
 using Xunit;
@@ -64,6 +65,12 @@ namespace BubbleExpert.Tests
             Assert.True(Ui.MenuItem(app, "Bubbles", "Align").Enabled);
 
             Ui.Click(child, 9000, 9000);
+            Assert.False(Ui.MenuItem(app, "Bubbles", "Align").Enabled);
+
+            Ui.Menu(app, "Bubbles", "Select All Bubbles");
+            Assert.True(Ui.MenuItem(app, "Bubbles", "Align").Enabled);
+
+            Ui.Menu(app, "Bubbles", "Remove Bubbles From Selection");
             Assert.False(Ui.MenuItem(app, "Bubbles", "Align").Enabled);
             Ui.Close(app);
         }
@@ -141,21 +148,23 @@ namespace BubbleExpert.Tests
         }
 
         [Fact]
-        public void FindBubbleDeleteWithUpdateSequenceClosesTheGap()
+        public void FindBubbleDeleteWithUpdateSequenceDeletesTheChosenAndClosesTheGaps()
         {
             AppForm app = Ui.StartApp();
             ChildForm child = Ui.NewDocument(app);
-            Ui.AddBubbles(app, child, 1500, 3000, 4500);
+            Ui.AddBubbles(app, child, 1500, 3000, 4500, 6000, 7500);
             findBubbles((list, update) =>
             {
                 list.SetSelected(1, true);
+                list.SetSelected(3, true);
                 update.Checked = true;
             }, "btnDelete");
 
             Ui.Menu(app, "Bubbles", "Find Bubble...");
 
-            Assert.Equal(new[] { "Bubble1_S", "Bubble1_T", "Bubble2_S", "Bubble2_T" }, Ui.Names(child));
+            Assert.Equal(new[] { "Bubble1_S", "Bubble1_T", "Bubble2_S", "Bubble2_T", "Bubble3_S", "Bubble3_T" }, Ui.Names(child).OrderBy(n => n));
             Assert.Equal(4500 - 120, Ui.Find(child, "Bubble2_S").Coordinates.X);
+            Assert.Equal(7500 - 120, Ui.Find(child, "Bubble3_S").Coordinates.X);
             Ui.Close(app);
         }
 
