@@ -88,14 +88,11 @@ namespace BubbleExpert
 
         public BubbleFormat(BubbleFormat bfFrom)
         {
-            // Only the fields assigned in Copy are taken from bfFrom. The rest keep the
-            // initializer values of the new object.
             Copy(bfFrom, this);
         }
 
         /// <summary>
-        /// bfTo keeps its own uFillColorShape, uFillStyleShape, toolbar flags, bSubBubble,
-        /// uFillColor... only those listed below are overwritten.
+        /// Every field of bfFrom is written over bfTo.
         /// </summary>
         static public void Copy(BubbleFormat bfFrom, BubbleFormat bfTo)
         {
@@ -120,6 +117,15 @@ namespace BubbleExpert
             bfTo.fArrowHeadWidthLL      = bfFrom.fArrowHeadWidthLL;
             bfTo.uStrokeColorShape      = bfFrom.uStrokeColorShape;
             bfTo.fStrokeWidthShape      = bfFrom.fStrokeWidthShape;
+            bfTo.uFillColorShape        = bfFrom.uFillColorShape;
+            bfTo.uFillStyleShape        = bfFrom.uFillStyleShape;
+            bfTo.bSubBubble             = bfFrom.bSubBubble;
+            bfTo.bToolbarMain           = bfFrom.bToolbarMain;
+            bfTo.bToolbarView           = bfFrom.bToolbarView;
+            bfTo.bToolbarSelect         = bfFrom.bToolbarSelect;
+            bfTo.bToolbarAlign          = bfFrom.bToolbarAlign;
+            bfTo.bToolbarFont           = bfFrom.bToolbarFont;
+            bfTo.bToolbarDraw           = bfFrom.bToolbarDraw;
             bfTo.bChangeFuture          = bfFrom.bChangeFuture;
             // Arrays are reference types, so both formats now share one array, and changing an
             // element through one shows in the other.
@@ -138,15 +144,17 @@ namespace BubbleExpert
 
         public override int GetHashCode()
         {
-            // The hash comes from object identity, not from the fields compared in Equals.
-            return base.GetHashCode();
+            // Built from fields that == compares, so formats that are equal hash alike.
+            return (int)uFillColor ^ (int)uStrokeColor ^ (int)shape ^ (int)uStartNumber;
         }
         static public bool operator == (BubbleFormat bf1, BubbleFormat bf2)
         {
             // Floats are compared exactly, so 1.0f and a computed 0.99999f differ. customColors is
             // compared by reference, so two arrays with equal contents still differ unless they
             // are the same array. cStartLetter, uFillColorShape, uFillStyleShape, bSubBubble and
-            // the toolbar flags are not compared.
+            // the toolbar flags are not compared. A null is equal only to another null.
+            if ((object)bf1 == null || (object)bf2 == null)
+                return ((object)bf1 == (object)bf2);
             return (bf1.uFillColor == bf2.uFillColor &&
                     bf1.uStrokeColor == bf2.uStrokeColor &&
                     bf1.fStrokeWidth == bf2.fStrokeWidth &&
@@ -174,6 +182,8 @@ namespace BubbleExpert
         {
             // This is the negation of the == list, field by field. Add any new field to both
             // operators, or `a == b` and `a != b` can disagree.
+            if ((object)bf1 == null || (object)bf2 == null)
+                return ((object)bf1 != (object)bf2);
             return (bf1.uFillColor != bf2.uFillColor ||
                     bf1.uStrokeColor != bf2.uStrokeColor ||
                     bf1.fStrokeWidth != bf2.fStrokeWidth ||

@@ -202,31 +202,40 @@ namespace BubbleExpert
 
         private void btnChange_Click(object sender, System.EventArgs e)
         {
-            // Each Convert call throws on an empty box. The two ToUInt16 calls also throw on a
-            // number above 65535.
-            bubbleFormat.uFillColor = System.Convert.ToUInt32(this.textBoxBubbleFillColor.Text, 16);
-            bubbleFormat.uStrokeColor = System.Convert.ToUInt32(this.textBoxBubbleStrokeColor.Text, 16);
-            bubbleFormat.fStrokeWidth = (float)System.Convert.ToDouble(this.textBoxBubbleStrokeWidth.Text);
+            // A box that holds no number, such as an empty one or a count above 65535, is
+            // refused and the dialog stays open; OK closes it only once every box is read.
+            try
+            {
+                bubbleFormat.uFillColor = System.Convert.ToUInt32(this.textBoxBubbleFillColor.Text, 16);
+                bubbleFormat.uStrokeColor = System.Convert.ToUInt32(this.textBoxBubbleStrokeColor.Text, 16);
+                bubbleFormat.fStrokeWidth = (float)System.Convert.ToDouble(this.textBoxBubbleStrokeWidth.Text);
 
-            bubbleFormat.fShapeWidth  = (float)System.Convert.ToDouble(this.textBoxBubbleShapeWidth.Text);
-            bubbleFormat.fShapeHeight = (float)System.Convert.ToDouble(this.textBoxBubbleShapeHeight.Text);
+                bubbleFormat.fShapeWidth  = (float)System.Convert.ToDouble(this.textBoxBubbleShapeWidth.Text);
+                bubbleFormat.fShapeHeight = (float)System.Convert.ToDouble(this.textBoxBubbleShapeHeight.Text);
 
-            bubbleFormat.uStartNumber = System.Convert.ToUInt16(this.textBoxBubbleStartNumber.Text);
-            bubbleFormat.uNumberIncrement = System.Convert.ToUInt16(this.textBoxBubbleNumberIncrement.Text);
-            // Font size follows the smaller side of the shape; for example, 84 wide by 126 high
-            // gives 84 / 42 = 2.
-            float size = System.Math.Min(bubbleFormat.fShapeWidth, bubbleFormat.fShapeHeight) / 42;
-            bubbleFormat.fFontSize = size;
+                bubbleFormat.uStartNumber = System.Convert.ToUInt16(this.textBoxBubbleStartNumber.Text);
+                bubbleFormat.uNumberIncrement = System.Convert.ToUInt16(this.textBoxBubbleNumberIncrement.Text);
+                // Font size follows the smaller side of the shape; for example, 84 wide by 126 high
+                // gives 84 / 42 = 2.
+                float size = System.Math.Min(bubbleFormat.fShapeWidth, bubbleFormat.fShapeHeight) / 42;
+                bubbleFormat.fFontSize = size;
 
-            bubbleFormat.uStrokeColorLL    = System.Convert.ToUInt32(this.textBoxBubbleStrokeColorLL.Text, 16);
-            bubbleFormat.fStrokeWidthLL    = (float)System.Convert.ToDouble(this.textBoxBubbleStrokeWidthLL.Text);
-            bubbleFormat.fArrowHeadWidthLL = (float)System.Convert.ToDouble(this.textBoxBubbleArrowHeadWidthLL.Text);
+                bubbleFormat.uStrokeColorLL    = System.Convert.ToUInt32(this.textBoxBubbleStrokeColorLL.Text, 16);
+                bubbleFormat.fStrokeWidthLL    = (float)System.Convert.ToDouble(this.textBoxBubbleStrokeWidthLL.Text);
+                bubbleFormat.fArrowHeadWidthLL = (float)System.Convert.ToDouble(this.textBoxBubbleArrowHeadWidthLL.Text);
+            }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                return;
+            }
 
             // True applies the settings to new markers only; false applies them to all markers.
             bubbleFormat.bChangeFuture = radioBtnBubbleChangeFuture.Checked;
             
 
             this.bChanged = bubbleFormat != bubbleFormatOrig;
+            this.DialogResult = DialogResult.OK;
 
         }
 
@@ -431,6 +440,7 @@ namespace BubbleExpert
             // defined there carry over to the next picker. The clone keeps the stored array
             // separate from the dialog's own array.
             this.bubbleFormat.customColors = (int[])colorPicker.CustomColors.Clone();
+            colorPicker.Dispose();
 
         }
 
@@ -967,7 +977,6 @@ namespace BubbleExpert
             // 
             // btnChange
             // 
-            this.btnChange.DialogResult = DialogResult.OK;
             this.btnChange.Location = new System.Drawing.Point(112, 426);
             this.btnChange.Name = "btnChange";
             this.btnChange.Size = new System.Drawing.Size(75, 23);

@@ -72,13 +72,19 @@ namespace BubbleExpert.Tests
         public void CancelLeavesTheFormatAsItWas()
         {
             AppForm app = Ui.StartApp();
+            DialogResult closedBy = DialogResult.None;
+            Ui.Answer("OK");
 
             format(app, f =>
             {
                 type(f, "textBoxBubbleShapeWidth", "480");
                 type(f, "textBoxBubbleStrokeColor", "FFFF0000");
+                Ui.Get<TextBox>(f, "textBoxBubbleNumberIncrement").Text = "70000";
+                f.FormClosing += (sender, e) => { if (closedBy == DialogResult.None) closedBy = f.DialogResult; };
+                Ui.Get<Button>(f, "btnChange").PerformClick();
             }, "btnCancel");
 
+            Assert.Equal(DialogResult.Cancel, closedBy);
             Assert.Equal(240f, app.bubbleFormat.fShapeWidth);
             Assert.Equal(0xFF000000u, app.bubbleFormat.uStrokeColor);
             Ui.Close(app);
@@ -225,9 +231,9 @@ namespace BubbleExpert.Tests
         }
 
         [Fact]
-        public void CopyTakesTheListedFieldsAndEqualityComparesThem()
+        public void CopyTakesEveryFieldAndEqualityComparesTheListedOnes()
         {
-            BubbleFormat from = new BubbleFormat { fShapeWidth = 300, cStartLetter = 'x', bSubBubble = true, uFillColorShape = 1, customColors = new[] { 1, 2 } };
+            BubbleFormat from = new BubbleFormat { fShapeWidth = 300, cStartLetter = 'x', bSubBubble = true, uFillColorShape = 1, uFillStyleShape = 2, customColors = new[] { 1, 2 } };
             BubbleFormat to = new BubbleFormat();
 
             BubbleFormat.Copy(from, to);
@@ -235,9 +241,11 @@ namespace BubbleExpert.Tests
             Assert.Equal(300f, to.fShapeWidth);
             Assert.Equal('x', to.cStartLetter);
             Assert.Same(from.customColors, to.customColors);
-            Assert.False(to.bSubBubble);
-            Assert.Equal(0xFFFFFFFFu, to.uFillColorShape);
+            Assert.True(to.bSubBubble);
+            Assert.Equal(1u, to.uFillColorShape);
+            Assert.Equal(2u, to.uFillStyleShape);
             Assert.True(from == to && from.Equals(to) && !(from != to));
+            Assert.True(from != null && !(from == null) && (BubbleFormat)null == null);
             to.cStartLetter = 'y';
             Assert.True(from == to);
             to.customColors = new[] { 1, 2 };
