@@ -86,7 +86,7 @@ namespace BubbleExpert
 			{
 				for (int c = 0; c < cols; c++)
 				{
-					IacObject cell = doc.ObjectByName("acTypeTable.Cells[" + r + "," + c + "]");
+					IacObject cell = doc.ObjectByName(name + ".Cells[" + r + "," + c + "]");
 					cell.AttributeByName("HorzBorders").Value = 3;
 					cell.AttributeByName("VertBorders").Value = 3;
 					cell.AttributeByName("BorderWidth").Value = 1;

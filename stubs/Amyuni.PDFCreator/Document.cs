@@ -208,8 +208,6 @@ namespace Amyuni.PDFCreator
             IacObject o = new IacObject(doc, type, name);
             o.page = this;
             objects.Add(o);
-            if (type == IacObjectType.acObjectTypeTable)
-                doc.tableBeingBuilt = o;
             doc.Changed(true);
             return o;
         }
@@ -232,10 +230,9 @@ namespace Amyuni.PDFCreator
     public class IacDocument
     {
         const string Magic = "PDFCreator stand-in document 1";
-        static readonly Regex CellName = new Regex(@"^acTypeTable\.Cells\[(\d+),(\d+)\]$");
+        static readonly Regex CellName = new Regex(@"^(.*)\.Cells\[(\d+),(\d+)\]$");
 
         internal List<IacPage> pages = new List<IacPage>();
-        internal IacObject tableBeingBuilt;
         internal Action changed;
         Dictionary<string, IacAttribute> attributes = new Dictionary<string, IacAttribute>();
         int currentPage = 1;
@@ -289,13 +286,18 @@ namespace Amyuni.PDFCreator
             return a;
         }
 
+        /// <summary>
+        /// The first object of that name on any page; "table.Cells[r,c]" is cell r,c (from 0) of
+        /// the table of that name.
+        /// </summary>
         public IacObject ObjectByName(string name)
         {
             Match m = CellName.Match(name);
             if (m.Success)
             {
-                int r = int.Parse(m.Groups[1].Value), c = int.Parse(m.Groups[2].Value);
-                IacObject[,] cells = tableBeingBuilt == null ? null : tableBeingBuilt.cells;
+                int r = int.Parse(m.Groups[2].Value), c = int.Parse(m.Groups[3].Value);
+                IacObject table = ObjectByName(m.Groups[1].Value);
+                IacObject[,] cells = table == null ? null : table.cells;
                 return cells != null && r < cells.GetLength(0) && c < cells.GetLength(1) ? cells[r, c] : null;
             }
             return pages.SelectMany(p => p.objects).FirstOrDefault(o => o.Name == name);
@@ -330,7 +332,6 @@ namespace Amyuni.PDFCreator
             data.Position = 0;
 
             pages.Clear();
-            tableBeingBuilt = null;
             BinaryReader reader = new BinaryReader(data, Encoding.UTF8);
             string magic = null;
             try { magic = reader.ReadString(); } catch (Exception) { }

@@ -213,7 +213,7 @@ namespace BubbleExpert.Tests
             Assert.Equal(IacObjectType.acObjectTypeTable, (IacObjectType)table.AttributeByName("ObjectType").Value);
             Assert.Equal(new System.Drawing.Rectangle(1440, 1440, 2880, 1440), table.Coordinates);
             Assert.Equal(1, (int)table.AttributeByName("Rows").Value);
-            Assert.Equal("[0,0]", (string)child.pdfCreator.Document.ObjectByName("acTypeTable.Cells[0,0]").AttributeByName("Text").Value);
+            Assert.Equal("[0,0]", (string)child.pdfCreator.Document.ObjectByName("BubbleExpertObject-0-table.Cells[0,0]").AttributeByName("Text").Value);
             Ui.Close(app);
         }
     }
