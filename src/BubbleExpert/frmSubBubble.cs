@@ -141,7 +141,7 @@ namespace BubbleExpert
             btnResetStartLetter.TabIndex = 14;
             toolTips.SetToolTip(btnResetStartLetter, "reset start layer");
             btnResetStartLetter.UseVisualStyleBackColor = false;
-            btnResetStartLetter.Visible = false;
+            btnResetStartLetter.Visible = true;
             btnResetStartLetter.Click += btnResetStartLetter_Click;
             radioSubLetter.AutoSize = true;
             radioSubLetter.Checked = true;
@@ -157,7 +157,7 @@ namespace BubbleExpert
             textBoxBubbleStartLetter.Name = "textBoxBubbleStartLetter";
             textBoxBubbleStartLetter.Size = new Size(31, 20);
             textBoxBubbleStartLetter.TabIndex = 13;
-            textBoxBubbleStartLetter.Visible = false;
+            textBoxBubbleStartLetter.Visible = true;
             textBoxBubbleStartLetter.KeyPress += textBoxBubbleStartLetter_KeyPress;
             btnResetStartNumber.BackColor = Color.White;
             btnResetStartNumber.Image = (Image) componentResourceManager.GetObject("btnResetStartNumber.Image");

@@ -43,7 +43,6 @@ namespace BubbleExpert.Tests
             bool shown = false;
             int[] opened = answer(f =>
             {
-                Ui.Get<RadioButton>(f, "radioSubLetter").PerformClick();
                 shown = Ui.Get<TextBox>(f, "textBoxBubbleStartLetter").Visible && Ui.Get<Button>(f, "btnResetStartLetter").Visible;
                 Ui.Get<Button>(f, "btnResetStartLetter").PerformClick();
                 Ui.Get<Button>(f, "button1").PerformClick();
