@@ -28,8 +28,8 @@ namespace BubbleExpert
 
     /// <summary>
     /// Triangles are drawn 1.2 times the nominal size, and pentagons and hexagons 1.1 times, so the
-    /// number fits inside. bubbleFormatFromShape divides these factors back out for triangles and
-    /// pentagons.
+    /// number fits inside. bubbleFormatFromShape divides these factors back out for triangles,
+    /// pentagons and hexagons.
     /// </summary>
     public const float shapeFactorTriangle = 1.2f;
     public const float shapeFactorMultigon = 1.1f;
@@ -642,6 +642,8 @@ namespace BubbleExpert
                     else if (uFrameType == 6)
                     {
                         bubbleFormat.shape = BubbleFormat.shapesENUM.hexagon;	// hexagon
+                        bubbleFormat.fShapeWidth /= shapeFactorMultigon;
+                        bubbleFormat.fShapeHeight /= shapeFactorMultigon;
                     }
                     else
                     {
@@ -1386,7 +1388,7 @@ namespace BubbleExpert
                 {
                     Amyuni.PDFCreator.IacObject obj = (Amyuni.PDFCreator.IacObject)o;
 
-                    if (obj.Name == name)
+                    if (exclusive || obj.Name == name)
                     {
                         if (exclusive)
                         {
@@ -1436,7 +1438,7 @@ namespace BubbleExpert
             {
                 Amyuni.PDFCreator.IacObject obj = (Amyuni.PDFCreator.IacObject)o;
 
-                if (obj.Name == name)
+                if (exclusive || obj.Name == name)
                 {
                     if(exclusive)
                     {

@@ -105,20 +105,23 @@ namespace BubbleExpert.Tests
             ChildForm child = Ui.NewDocument(app);
             Ui.AddBubbles(app, child, 1500, 3000);
             app.bubbleFormat.uFillColor = 0xFF0000FF;
+            app.bubbleFormat.shape = BubbleFormat.shapesENUM.hexagon;
             child.currentBubbleNumber = 5;
             Ui.AddBubbles(app, child, 4500);
             Ui.Tool(app, "Leader Line").PerformClick();
             Ui.Click(child, 4500, 3000);
             Ui.Click(child, 6000, 6000);
             System.Drawing.Rectangle line = Ui.Find(child, "Bubble5_L").Coordinates;
+            System.Drawing.Rectangle hexagon = Ui.Find(child, "Bubble5_S").Coordinates;
             app.bubbleFormat.uFillColor = 0xFFFFFFFF;
+            app.bubbleFormat.shape = BubbleFormat.shapesENUM.circle;
             Ui.Answer("Yes");
 
             Ui.Menu(app, "Bubbles", "Update Sequence");
 
             Assert.Null(Ui.Find(child, "Bubble5_S"));
             Assert.Null(Ui.Find(child, "Bubble5_L"));
-            Assert.Equal(4500 - 120, Ui.Find(child, "Bubble3_S").Coordinates.X);
+            Assert.Equal(hexagon, Ui.Find(child, "Bubble3_S").Coordinates);
             Assert.Equal(0xFFFF0000u, (uint)Ui.Find(child, "Bubble3_S").AttributeByName("BackColor").Value);
             Assert.Equal("3", (string)Ui.Find(child, "Bubble3_T").AttributeByName("Text").Value);
             Assert.Equal(line, Ui.Find(child, "Bubble3_L").Coordinates);
