@@ -946,7 +946,7 @@ namespace BubbleExpert
     /// </summary>
     public int alignBubbles(int nSide)
     {
-        ArrayList selectedBubble;
+        ArrayList selectedBubbles;
         Rectangle box;
         string    s=null;
 
@@ -967,9 +967,9 @@ namespace BubbleExpert
 
         selectBubbles();
 
-        selectedBubble = getSelectedBubblesList();
+        selectedBubbles = getSelectedBubblesList();
 
-        foreach (Amyuni.PDFCreator.IacObject o in selectedBubble)
+        foreach (Amyuni.PDFCreator.IacObject o in selectedBubbles)
         {
             if ((o != null) && o.Name.Contains("_S"))          // bubble NOT units
             {
@@ -1130,14 +1130,14 @@ namespace BubbleExpert
                 }
             }
         }
-        return selectedBubble.Count;
+        return selectedBubbles.Count;
     }
 
     /// <summary>
     /// Computes the union of the selected shapes' rectangles. Returns false when nothing is
     /// selected, and in that case box is left untouched.
     /// </summary>
-    public bool getSelecteBubblesBoundingBox(ref Rectangle box)
+    public bool getSelectedBubblesBoundingBox(ref Rectangle box)
     {
         ArrayList   selectedBubbles;
         int         left = 0, top = 0, right = 0, bottom = 0;
@@ -1240,7 +1240,7 @@ namespace BubbleExpert
                         int top = oShape.Coordinates.Y;
                         int width = oShape.Coordinates.Width;
                         int height = oShape.Coordinates.Height;
-                        int pageNumer = oShape.PageNumber;
+                        int pageNumber = oShape.PageNumber;
 
                         // delete the shape and the text - we add new ones in their place
                         if (oText != null)
@@ -1249,7 +1249,7 @@ namespace BubbleExpert
                         // positions from a centre point.
                         Point  newCenter = new Point(left + width / 2, top + height / 2);
                         oShape.Delete(true);
-                        addBubble(newCenter.X, newCenter.Y, currentBubbleNumber, pageNumer, parent.bubbleFormat, true);
+                        addBubble(newCenter.X, newCenter.Y, currentBubbleNumber, pageNumber, parent.bubbleFormat, true);
                         
                         // delete/create line its a special case
                         Amyuni.PDFCreator.IacObject oLine = pdfCreator.Document.ObjectByName(sLine);
@@ -1257,7 +1257,7 @@ namespace BubbleExpert
                         {
                             BubbleFormat tempFormat = parent.bubbleFormat;
 
-                            Amyuni.PDFCreator.IacObject tempLine = createNewObject(Amyuni.PDFCreator.IacObjectType.actObjectTypeArrow, selectedBubble.Name.Replace("_S", "_L"), pageNumer);
+                            Amyuni.PDFCreator.IacObject tempLine = createNewObject(Amyuni.PDFCreator.IacObjectType.actObjectTypeArrow, selectedBubble.Name.Replace("_S", "_L"), pageNumber);
                             if (tempLine != null)
                             {
                                 tempLine.AttributeByName("ArrowWidth").Value = tempFormat.fStrokeWidthLL;
@@ -2103,7 +2103,7 @@ namespace BubbleExpert
 
                 Rectangle tempRect = new Rectangle();   
 
-                // calculate the base usiing the click as the end but the line ends on the bubble at the angle of incidence
+                // calculate the base using the click as the end but the line ends on the bubble at the angle of incidence
                 int radius;
                 // Math.Atan covers only -pi/2..pi/2, so clicks left of the centre are turned by
                 // pi. A click straight above or below divides by zero in double, and Atan of
@@ -2210,7 +2210,6 @@ namespace BubbleExpert
         {
             if (o != null)
             {
-                int len = o.Name.IndexOf("_S");
                 if (o.Name.Contains("_S") && (o.Name.Length > ( o.Name.IndexOf("_S") + 2)))
                 {
                     shapes.Add(o);
@@ -2264,13 +2263,13 @@ namespace BubbleExpert
                         tempLine.AttributeByName("ArrowWidth").Value = o.AttributeByName("ArrowWidth").Value;
                         tempLine.AttributeByName("StrokeColor").Value = o.AttributeByName("StrokeColor").Value;
                         tempLine.AttributeByName("ArrowHeadLocation").Value = (int)0;
-                        int temp = (int)o.AttributeByName("ArrowHeadWidth").Value;
+                        int arrowHeadWidth = (int)o.AttributeByName("ArrowHeadWidth").Value;
                         o.AttributeByName("ArrowHeadWidth").Value = (int)0;
                         Rectangle tempLineRect = o.Coordinates;
                         tempLineRect.X = tempLineRect.X + (left - r.Coordinates.X);
                         tempLineRect.Y = tempLineRect.Y + (top - r.Coordinates.Y);
                         tempLine.Coordinates = tempLineRect;
-                        tempLine.AttributeByName("ArrowHeadWidth").Value = temp;
+                        tempLine.AttributeByName("ArrowHeadWidth").Value = arrowHeadWidth;
                         o.Delete(true);
                     }
                 }
@@ -2290,7 +2289,7 @@ namespace BubbleExpert
     {
         BubbleFormat bubbleFormat = new BubbleFormat();
 
-        // Copy Bubble fornat data;
+        // Copy Bubble format data;
         BubbleFormat.Copy(parent.bubbleFormat, bubbleFormat);
 
         ArrayList bubbleList = getBubblesList();
@@ -2315,18 +2314,17 @@ namespace BubbleExpert
             }
             // Starts one step before uStartNumber so that the first expected number is
             // uStartNumber itself.
-            uint temp = parent.bubbleFormat.uStartNumber - parent.bubbleFormat.uNumberIncrement;
+            uint lastNumber = parent.bubbleFormat.uStartNumber - parent.bubbleFormat.uNumberIncrement;
             for (int i = 0; i < bubbleNumberList.Count; i++)
             {
                 foreach (System.Collections.Generic.KeyValuePair<int, string> kvp in bubbleNumberList)
                 {
                     string sBubbleNumber = kvp.Value;
-                    uint currentbubbleNumber = (uint)getBubbleNumber(sBubbleNumber);
-                    string sBubbleNumberSortedList = bubbleNumberList.Values[i];
+                    uint bubbleNumber = (uint)getBubbleNumber(sBubbleNumber);
 
-                    if (temp + parent.bubbleFormat.uNumberIncrement < currentbubbleNumber)
+                    if (lastNumber + parent.bubbleFormat.uNumberIncrement < bubbleNumber)
                     {
-                        uint newBubbleNumber = temp + parent.bubbleFormat.uNumberIncrement;
+                        uint newBubbleNumber = lastNumber + parent.bubbleFormat.uNumberIncrement;
                         string sText = sBubbleNumber.Replace("_S", "_T");
                         string sLine = sBubbleNumber.Replace("_S", "_L");
                         string sNewBubbleNumber = BUBBLE_NAME + newBubbleNumber + "_S";
@@ -2346,7 +2344,7 @@ namespace BubbleExpert
                             int top = oShape.Coordinates.Y;
                             int width = oShape.Coordinates.Width;
                             int height = oShape.Coordinates.Height;
-                            int pageNumer = oShape.PageNumber;
+                            int pageNumber = oShape.PageNumber;
 
 
                             // delete/create line its a special case
@@ -2354,7 +2352,7 @@ namespace BubbleExpert
                             {
                                 BubbleFormat tempFormat = parent.bubbleFormat;
 
-                                Amyuni.PDFCreator.IacObject tempLine = createNewObject(Amyuni.PDFCreator.IacObjectType.actObjectTypeArrow, sNewBubbleNumber.Replace("_S", "_L"), pageNumer);
+                                Amyuni.PDFCreator.IacObject tempLine = createNewObject(Amyuni.PDFCreator.IacObjectType.actObjectTypeArrow, sNewBubbleNumber.Replace("_S", "_L"), pageNumber);
                                 if (tempLine != null)
                                 {
                                     tempLine.AttributeByName("ArrowWidth").Value = tempFormat.fStrokeWidthLL;
@@ -2375,17 +2373,17 @@ namespace BubbleExpert
 
 
 
-                            addBubble(left + width / 2, top + height / 2, temp + parent.bubbleFormat.uNumberIncrement, pageNumer, bubbleFormat, false);
+                            addBubble(left + width / 2, top + height / 2, lastNumber + parent.bubbleFormat.uNumberIncrement, pageNumber, bubbleFormat, false);
 
                             // add the shape back to the list
                             bubbleNumberList.Add((int)newBubbleNumber, sNewBubbleNumber);
-                            temp = newBubbleNumber;                  
+                            lastNumber = newBubbleNumber;                  
                             // The list was just modified, so the enumeration must stop and restart
                             // from the outer loop.
                             break;                                              // there may be modifications to the list
                         }
                     }
-                    temp = currentbubbleNumber;
+                    lastNumber = bubbleNumber;
                 }                
             }
             setCurrentBubbleNumberNext();
@@ -2594,8 +2592,8 @@ namespace BubbleExpert
                     // update all bubbles past the insertion number
                     if (bContains)
                     {
-                        string sBubbleNumbers;
-                        string sTextNumbers;
+                        string sText;
+                        string sLine;
                         String newNumber;
 
                         pdfCreator.Document.AutoRefresh = false;
@@ -2611,8 +2609,8 @@ namespace BubbleExpert
                                     {                    
                                         int nNewBubbleNumber = kvp.Key + (int)parent.bubbleFormat.uNumberIncrement;
                                         sBubbleNumber = sortedList.Values[j].Substring(0, sortedList.Values[j].IndexOf('_') + 2);
-                                        sBubbleNumbers = sBubbleNumber.Replace("_S", "_T");
-                                        sTextNumbers = sBubbleNumber.Replace("_S", "_L");
+                                        sText = sBubbleNumber.Replace("_S", "_T");
+                                        sLine = sBubbleNumber.Replace("_S", "_L");
                                         newNumber = BUBBLE_NAME + nNewBubbleNumber + "_S";
 
 
@@ -2620,8 +2618,8 @@ namespace BubbleExpert
                                         Amyuni.PDFCreator.IacObject oShape = pdfCreator.Document.ObjectByName(sortedList.Values[j]);
                                         if (oShape != null)                                                         // should always get into the loop
                                         {
-                                            Amyuni.PDFCreator.IacObject oText = pdfCreator.Document.ObjectByName(sBubbleNumbers);
-                                            Amyuni.PDFCreator.IacObject oLine = pdfCreator.Document.ObjectByName(sTextNumbers);
+                                            Amyuni.PDFCreator.IacObject oText = pdfCreator.Document.ObjectByName(sText);
+                                            Amyuni.PDFCreator.IacObject oLine = pdfCreator.Document.ObjectByName(sLine);
 
                                             // remove this shape from the list - we re-add it later
                                             if (j >= sortedList.Count) 
@@ -3139,7 +3137,7 @@ namespace BubbleExpert
 
     private int pdfCreator_FireMouseRightButtonDown(object sender,  Amyuni.PDFCreator.IacEventArgs e)
     {
-        // cum back to select state
+        // come back to select state
         parent.setBubbleActionStateNone();
         return 1;
     }
@@ -3342,7 +3340,7 @@ namespace BubbleExpert
             else if (selectedBubbleList.Count > 0)
             {
                 Rectangle box = new Rectangle();
-                if (getSelecteBubblesBoundingBox(ref box) && (e.x >= box.X) && (e.x <= box.X + box.Width) && (e.y >= box.Y) && (e.y <= box.Y + box.Height))
+                if (getSelectedBubblesBoundingBox(ref box) && (e.x >= box.X) && (e.x <= box.X + box.Width) && (e.y >= box.Y) && (e.y <= box.Y + box.Height))
                 {
                     // cannot use select tool as there are currently selected bubbles - have to click them first
                     // assuming user is clicking on the selected bubble - clicking on an unselected one will cause clicks to fall through
