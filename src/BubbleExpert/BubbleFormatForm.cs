@@ -446,35 +446,35 @@ namespace BubbleExpert
 
         private bool validateAlphabetic(char c)
         {
-            return (c != (char)8 && (!System.Text.RegularExpressions.Regex.IsMatch(c.ToString(), "^[a-zA-Z]$")));
+            return (c != '\b' && (!System.Text.RegularExpressions.Regex.IsMatch(c.ToString(), "^[a-zA-Z]$")));
         }
 
         private bool validateSingleLetter(char c, TextBox txtBox)
         {
-            return (c != (char)8 && (txtBox.Text.Length >= 1 || !System.Text.RegularExpressions.Regex.IsMatch(c.ToString(), "^[a-zA-Z]")));
+            return (c != '\b' && (txtBox.Text.Length >= 1 || !System.Text.RegularExpressions.Regex.IsMatch(c.ToString(), "^[a-zA-Z]")));
         }
 
         private bool validateSingleLetterLC(char c, TextBox txtBox)
         {
-            return (c != (char)8 && (txtBox.Text.Length >= 1 || !System.Text.RegularExpressions.Regex.IsMatch(c.ToString(), "^[a-z]")));
+            return (c != '\b' && (txtBox.Text.Length >= 1 || !System.Text.RegularExpressions.Regex.IsMatch(c.ToString(), "^[a-z]")));
         }
 
         /// <summary>
         /// Every validate method returns true to reject the key, because Handled = true suppresses
-        /// the character. Char 8 (backspace) is always let through.
+        /// the character. Backspace ('\b') is always let through.
         /// </summary>
         private bool validateDecimal(char c)
         {
             // Each key is tested alone, so any digit or '.' keystroke is accepted; the pattern
             // does not see the text already typed.
-            return (c != (char)8 && !System.Text.RegularExpressions.Regex.IsMatch(c.ToString(), @"^[0-9]*\.?[0-9]*$"));
+            return (c != '\b' && !System.Text.RegularExpressions.Regex.IsMatch(c.ToString(), @"^[0-9]*\.?[0-9]*$"));
         }
 
         private bool validateHex(char c, TextBox txtBox)
         {
             // Rejects any key once the box already holds 8 characters, and rejects any key that is
             // not a hex digit.
-            return (c != (char)8 && (txtBox.Text.Length >= 8 || !System.Text.RegularExpressions.Regex.IsMatch(c.ToString(), "^[0-9A-Fa-f]+$")));
+            return (c != '\b' && (txtBox.Text.Length >= 8 || !System.Text.RegularExpressions.Regex.IsMatch(c.ToString(), "^[0-9A-Fa-f]+$")));
         }
 
         /// <summary>
@@ -482,7 +482,7 @@ namespace BubbleExpert
         /// </summary>
         private bool validateInteger(char c)
         {
-            return (c != (char)8 && System.Text.RegularExpressions.Regex.IsMatch(c.ToString(), "^[0-9]+$") == false);
+            return (c != '\b' && System.Text.RegularExpressions.Regex.IsMatch(c.ToString(), "^[0-9]+$") == false);
         }
         #endregion
 

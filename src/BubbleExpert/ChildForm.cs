@@ -782,8 +782,8 @@ namespace BubbleExpert
           oShape = createNewObject(Amyuni.PDFCreator.IacObjectType.actObjectTypePolygon, sBubble + sNumber + "_S", nPageNumber);
           if (oShape != null)
           {
-              oShape.AttributeByName("Points").Value = (int)5;
-              oShape.AttributeByName("Rotation").Value = (int)185;
+              oShape.AttributeByName("Points").Value = 5;
+              oShape.AttributeByName("Rotation").Value = 185;
           }
       }
       else if (bubbleFormat.shape == BubbleFormat.shapesENUM.hexagon)
@@ -791,7 +791,7 @@ namespace BubbleExpert
           oShape = createNewObject(Amyuni.PDFCreator.IacObjectType.actObjectTypePolygon, sBubble + sNumber + "_S", nPageNumber);
           if (oShape != null)
           {
-              oShape.AttributeByName("Points").Value = (int)6;
+              oShape.AttributeByName("Points").Value = 6;
           }
       }
       else if (bubbleFormat.shape == BubbleFormat.shapesENUM.triangle)
@@ -799,8 +799,8 @@ namespace BubbleExpert
           oShape = createNewObject(Amyuni.PDFCreator.IacObjectType.actObjectTypePolygon, sBubble + sNumber + "_S", nPageNumber);
           if (oShape != null)
           {
-              oShape.AttributeByName("Points").Value = (int)3;
-              oShape.AttributeByName("Rotation").Value = (int)300;
+              oShape.AttributeByName("Points").Value = 3;
+              oShape.AttributeByName("Rotation").Value = 300;
           }
       }
       else
@@ -843,10 +843,9 @@ namespace BubbleExpert
       oShape.Coordinates = box;
 
       // Set Stroke width, Stroke color, Fill Color and Style
-      oShape.AttributeByName("StrokeWidth");
       oShape.AttributeByName("StrokeWidth").Value = bubbleFormat.fStrokeWidth;
       oShape.AttributeByName("StrokeColor").Value = UintToABGR(bubbleFormat.uStrokeColor);
-      oShape.AttributeByName("FillStyle").Value = (int)1;       // fill with color
+      oShape.AttributeByName("FillStyle").Value = 1;       // fill with color
       oShape.AttributeByName("BackColor").Value = UintToABGR(bubbleFormat.uFillColor);
         
 
@@ -1255,16 +1254,13 @@ namespace BubbleExpert
                         Amyuni.PDFCreator.IacObject oLine = pdfCreator.Document.ObjectByName(sLine);
                         if (oLine != null)
                         {
-                            BubbleFormat tempFormat = parent.bubbleFormat;
-
                             Amyuni.PDFCreator.IacObject tempLine = createNewObject(Amyuni.PDFCreator.IacObjectType.actObjectTypeArrow, selectedBubble.Name.Replace("_S", "_L"), pageNumber);
                             if (tempLine != null)
                             {
-                                tempLine.AttributeByName("ArrowWidth").Value = tempFormat.fStrokeWidthLL;
-                                tempLine.AttributeByName("ArrowHeadWidth").Value = tempFormat.fArrowHeadWidthLL;
-                                tempLine.AttributeByName("StrokeColor").Value = UintToABGR(tempFormat.uStrokeColorLL);
-                                Rectangle tempRect = oLine.Coordinates;
-                                tempLine.Coordinates = tempRect;
+                                tempLine.AttributeByName("ArrowWidth").Value = parent.bubbleFormat.fStrokeWidthLL;
+                                tempLine.AttributeByName("ArrowHeadWidth").Value = parent.bubbleFormat.fArrowHeadWidthLL;
+                                tempLine.AttributeByName("StrokeColor").Value = UintToABGR(parent.bubbleFormat.uStrokeColorLL);
+                                tempLine.Coordinates = oLine.Coordinates;
                             }
 
                             oLine.Delete(true);
@@ -1752,7 +1748,6 @@ namespace BubbleExpert
         Amyuni.PDFCreator.IacAttribute attr;
 
         attr = o.AttributeByName("ObjectType");
-        o.AttributeByName("Name");
         if( attr != null)			// should always be true
         {
             switch( ( Amyuni.PDFCreator.IacObjectType)attr.Value)
@@ -2099,7 +2094,7 @@ namespace BubbleExpert
                 oLine.AttributeByName("ArrowWidth").Value = bubbleFormat.fStrokeWidthLL;
                 oLine.AttributeByName("ArrowHeadWidth").Value = bubbleFormat.fArrowHeadWidthLL;
                 oLine.AttributeByName("StrokeColor").Value = UintToABGR(bubbleFormat.uStrokeColorLL);
-                oLine.AttributeByName("ArrowHeadLocation").Value = (int)0;
+                oLine.AttributeByName("ArrowHeadLocation").Value = 0;
 
                 Rectangle tempRect = new Rectangle();   
 
@@ -2256,15 +2251,14 @@ namespace BubbleExpert
                 int number = getBubbleNumber(o.Name);
                 if (number == bubbleNumber)
                 {
-                    BubbleFormat tempFormat = parent.bubbleFormat;
                     Amyuni.PDFCreator.IacObject tempLine = createNewObject(Amyuni.PDFCreator.IacObjectType.actObjectTypeArrow, selectedBubble.Name.Replace("_S", "_L"), pageNumber);
                     if (tempLine != null)
                     {
                         tempLine.AttributeByName("ArrowWidth").Value = o.AttributeByName("ArrowWidth").Value;
                         tempLine.AttributeByName("StrokeColor").Value = o.AttributeByName("StrokeColor").Value;
-                        tempLine.AttributeByName("ArrowHeadLocation").Value = (int)0;
+                        tempLine.AttributeByName("ArrowHeadLocation").Value = 0;
                         int arrowHeadWidth = (int)o.AttributeByName("ArrowHeadWidth").Value;
-                        o.AttributeByName("ArrowHeadWidth").Value = (int)0;
+                        o.AttributeByName("ArrowHeadWidth").Value = 0;
                         Rectangle tempLineRect = o.Coordinates;
                         tempLineRect.X = tempLineRect.X + (left - r.Coordinates.X);
                         tempLineRect.Y = tempLineRect.Y + (top - r.Coordinates.Y);
@@ -2350,16 +2344,13 @@ namespace BubbleExpert
                             // delete/create line its a special case
                             if (oLine != null)
                             {
-                                BubbleFormat tempFormat = parent.bubbleFormat;
-
                                 Amyuni.PDFCreator.IacObject tempLine = createNewObject(Amyuni.PDFCreator.IacObjectType.actObjectTypeArrow, sNewBubbleNumber.Replace("_S", "_L"), pageNumber);
                                 if (tempLine != null)
                                 {
-                                    tempLine.AttributeByName("ArrowWidth").Value = tempFormat.fStrokeWidthLL;
-                                    tempLine.AttributeByName("ArrowHeadWidth").Value = tempFormat.fArrowHeadWidthLL;
-                                    tempLine.AttributeByName("StrokeColor").Value = UintToABGR(tempFormat.uStrokeColorLL);
-                                    Rectangle tempRect = oLine.Coordinates;
-                                    tempLine.Coordinates = tempRect;
+                                    tempLine.AttributeByName("ArrowWidth").Value = parent.bubbleFormat.fStrokeWidthLL;
+                                    tempLine.AttributeByName("ArrowHeadWidth").Value = parent.bubbleFormat.fArrowHeadWidthLL;
+                                    tempLine.AttributeByName("StrokeColor").Value = UintToABGR(parent.bubbleFormat.uStrokeColorLL);
+                                    tempLine.Coordinates = oLine.Coordinates;
                                 }
                                 oLine.Delete(true);
                             }
@@ -2643,18 +2634,11 @@ namespace BubbleExpert
                                             if (oLine != null)
                                             {
                                                 Amyuni.PDFCreator.IacObject tempLine = createNewObject(Amyuni.PDFCreator.IacObjectType.actObjectTypeArrow, selectedBubble.Name.Replace("_S", "_L"), oShape.PageNumber);
-                                                BubbleFormat tempFormat = parent.bubbleFormat;
-
-                                                tempLine.AttributeByName("ArrowWidth").Value = tempFormat.fStrokeWidthLL;
-                                                tempLine.AttributeByName("StrokeColor").Value = UintToABGR(tempFormat.uStrokeColorLL);
-                                                tempLine.AttributeByName("ArrowHeadLocation").Value = (int)0;
-                                                tempLine.AttributeByName("ArrowHeadWidth").Value = tempFormat.fArrowHeadWidthLL;
-                                                Rectangle tempRect = new Rectangle();
-                                                tempRect.X = oLine.Coordinates.X;
-                                                tempRect.Y = oLine.Coordinates.Y;
-                                                tempRect.Width = oLine.Coordinates.Width;
-                                                tempRect.Height = oLine.Coordinates.Height;
-                                                tempLine.Coordinates = tempRect;
+                                                tempLine.AttributeByName("ArrowWidth").Value = parent.bubbleFormat.fStrokeWidthLL;
+                                                tempLine.AttributeByName("StrokeColor").Value = UintToABGR(parent.bubbleFormat.uStrokeColorLL);
+                                                tempLine.AttributeByName("ArrowHeadLocation").Value = 0;
+                                                tempLine.AttributeByName("ArrowHeadWidth").Value = parent.bubbleFormat.fArrowHeadWidthLL;
+                                                tempLine.Coordinates = oLine.Coordinates;
                                                 oLine.Delete(true);
                                             }
 
@@ -2897,15 +2881,13 @@ namespace BubbleExpert
     private uint removeAlpha(uint uColor)
     {
         // remove the alpha value
-        byte blue_r1  = (byte)(uColor >> 16);
-        byte green_r1 = (byte)((uint)uColor >> 8);
-        byte red_r1   = (byte)uColor;
+        byte blue  = (byte)(uColor >> 16);
+        byte green = (byte)(uColor >> 8);
+        byte red   = (byte)uColor;
 
-        string text_r1 = String.Format("0X{0:X2}{1:X2}{2:X2}", blue_r1, green_r1, red_r1);
+        string text = String.Format("0X{0:X2}{1:X2}{2:X2}", blue, green, red);
 
-        uint retval = Convert.ToUInt32(text_r1);      
-
-        return retval;
+        return Convert.ToUInt32(text);
 
     }
 
@@ -2957,12 +2939,10 @@ namespace BubbleExpert
     /// </summary>
     public void pdfCreator_FireRefresh(object sender, EventArgs args)
     {
-        FormNotify callBack = parentNotify;
-
         NotifyEventArgs notifyArgs = new NotifyEventArgs();
 
         notifyArgs.Message = "EnableMultipleSelectionButtons";
-        callBack(notifyArgs);
+        parentNotify(notifyArgs);
 
         return;
     }
@@ -3027,12 +3007,10 @@ namespace BubbleExpert
     /// </summary>
     private void pdfCreator_FireSelectedObjectChange2(object sender, EventArgs e)
     {
-        FormNotify callBack = parentNotify;
-
         NotifyEventArgs args = new NotifyEventArgs();
 
         args.Message = "EnableMultipleSelectionButtons";
-        callBack(args);
+        parentNotify(args);
 
         if (parent.bubbleActionState.state == AppForm.bubbleActionStateENUM.select)
         {
@@ -3149,17 +3127,17 @@ namespace BubbleExpert
 
     private int pdfCreator_FireKeyDown(object sender, Amyuni.PDFCreator.IacKeyboardEventArgs e)
     {
-        if (e.key == 0x1B)  // esc key
+        if (e.key == (int)Keys.Escape)
         {
             pdfCreator.Document.SelectAllObjects(false);    // Deselect all selected objects
             parent.setBubbleActionStateNone();              // stop whatever tool we are using and go to the select state
         }
-        else if (e.key == 0x2E)  // delete object
+        else if (e.key == (int)Keys.Delete)  // delete object
         {
             deleteSelectedBubbles();
             deleteSelectedObjects();
         }
-        else if (e.key == 0x26 || e.key == 0x28 || e.key == 0x25 || e.key == 0x27)
+        else if (e.key == (int)Keys.Up || e.key == (int)Keys.Down || e.key == (int)Keys.Left || e.key == (int)Keys.Right)
         {
             Rectangle box;
             // A nudge is a twentieth of the default shape width. For example, width 30 gives 1
@@ -3173,19 +3151,19 @@ namespace BubbleExpert
                 if (o != null)
                 {
                     box = o.Coordinates;
-                    if (e.key == 0x26)                      // arrow up
+                    if (e.key == (int)Keys.Up)
                     {
                         box.Y -= nudge;
                     }
-                    else if (e.key == 0x28)                 // down
+                    else if (e.key == (int)Keys.Down)
                     {
                         box.Y += nudge;
                     }
-                    else if (e.key == 0x25)                 // left
+                    else if (e.key == (int)Keys.Left)
                     {
                         box.X -= nudge;
                     }
-                    else if (e.key == 0x27)                 // right
+                    else if (e.key == (int)Keys.Right)
                     {
                         box.X += nudge;
                     }
@@ -3207,7 +3185,6 @@ namespace BubbleExpert
  	    if (e.acObject != null)
 	    {
             Amyuni.PDFCreator.IacAttribute attr = e.acObject.AttributeByName("ObjectType");
-            e.acObject.AttributeByName("Name");
 
             if (attr != null) 
             {
@@ -3412,7 +3389,7 @@ namespace BubbleExpert
                     pasteBubbles(parent.lastActiveChild.selectedBubbleList, e.x, e.y);
                     parent.lastActiveChild = null;
                 }
-                parent.setBubbleActionState(AppForm.bubbleActionStateENUM.select); ;
+                parent.setBubbleActionState(AppForm.bubbleActionStateENUM.select);
                 parent.toolStripTextBoxPrompt.Text = "";
             }
             else if (getBubbleCountAtLocation(e.x, e.y) > 0)
@@ -3447,8 +3424,7 @@ namespace BubbleExpert
                     return;
                 }
             }
-            if (this != null)
-                this.Close();
+            this.Close();
 
         }
     }
