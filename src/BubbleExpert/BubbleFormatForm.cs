@@ -43,7 +43,7 @@ namespace BubbleExpert
         private RadioButton radioBtnBubbleShapeRectangleRounded;
         private RadioButton radioBtnBubbleShapeTriangle;
         private RadioButton radioBtnBubbleShapePentagon;
-        private RadioButton radioBtnBubbleShapeHexigon;
+        private RadioButton radioBtnBubbleShapeHexagon;
         private Panel panelBubblesShapes;
         private Label labelBubbleNumberIncrement;
         private TextBox textBoxBubbleNumberIncrement;
@@ -61,7 +61,7 @@ namespace BubbleExpert
         private Label labelBubbleStrokeWidthLL;
         private TextBox textBoxBubbleStrokeWidthLL;
         private Label labelBubblePixelsSWLL;
-        private Label label4;
+        private Label labelLeaderLine;
         private Panel panelLeaderLine;
         private Label labelBubblePixelsAHWLL;
         private TextBox textBoxBubbleArrowHeadWidthLL;
@@ -115,7 +115,7 @@ namespace BubbleExpert
             this.radioBtnBubbleShapeRectangle.Checked = bubbleFormat.shape == BubbleFormat.shapesENUM.rectangle;
             this.radioBtnBubbleShapeRectangleRounded.Checked = bubbleFormat.shape == BubbleFormat.shapesENUM.roundedRect;
             this.radioBtnBubbleShapePentagon.Checked = bubbleFormat.shape == BubbleFormat.shapesENUM.pentagon;
-            this.radioBtnBubbleShapeHexigon.Checked = bubbleFormat.shape == BubbleFormat.shapesENUM.hexagon;
+            this.radioBtnBubbleShapeHexagon.Checked = bubbleFormat.shape == BubbleFormat.shapesENUM.hexagon;
             this.radioBtnBubbleShapeTriangle.Checked  =  bubbleFormat.shape == BubbleFormat.shapesENUM.triangle;
            
             //set initial numbering
@@ -159,7 +159,7 @@ namespace BubbleExpert
         /// This handler is wired to each shape radio's Click event, so it runs only on user clicks
         /// and not when Set assigns Checked.
         /// </summary>
-        private void radioBubbleShape_CheckedChanged(object sender, System.EventArgs e)
+        private void radioBubbleShape_Click(object sender, System.EventArgs e)
         {
             RadioButton radioBtn = sender as RadioButton;
 
@@ -187,7 +187,7 @@ namespace BubbleExpert
             {
                 bubbleFormat.shape = BubbleFormat.shapesENUM.pentagon;
             }
-            else if (radioBtn == this.radioBtnBubbleShapeHexigon)
+            else if (radioBtn == this.radioBtnBubbleShapeHexagon)
             {
                 bubbleFormat.shape = BubbleFormat.shapesENUM.hexagon;
             }
@@ -537,7 +537,7 @@ namespace BubbleExpert
             this.pictureBoxStrokeColor = new PictureBox();
             this.pictureBoxFillColor = new PictureBox();
             this.panelBubblesShapes = new Panel();
-            this.radioBtnBubbleShapeHexigon = new RadioButton();
+            this.radioBtnBubbleShapeHexagon = new RadioButton();
             this.radioBtnBubbleShapePentagon = new RadioButton();
             this.radioBtnBubbleShapeTriangle = new RadioButton();
             this.radioBtnBubbleShapeRectangleRounded = new RadioButton();
@@ -559,7 +559,7 @@ namespace BubbleExpert
             this.labelBubbleStrokeWidthLL = new Label();
             this.textBoxBubbleStrokeWidthLL = new TextBox();
             this.labelBubblePixelsSWLL = new Label();
-            this.label4 = new Label();
+            this.labelLeaderLine = new Label();
             this.panelLeaderLine = new Panel();
             this.pictureBoxStrokeColorLL = new PictureBox();
             this.labelBubblePixelsAHWLL = new Label();
@@ -825,7 +825,7 @@ namespace BubbleExpert
             // panelBubblesShapes
             // 
             this.panelBubblesShapes.BorderStyle = BorderStyle.FixedSingle;
-            this.panelBubblesShapes.Controls.Add(this.radioBtnBubbleShapeHexigon);
+            this.panelBubblesShapes.Controls.Add(this.radioBtnBubbleShapeHexagon);
             this.panelBubblesShapes.Controls.Add(this.radioBtnBubbleShapePentagon);
             this.panelBubblesShapes.Controls.Add(this.radioBtnBubbleShapeTriangle);
             this.panelBubblesShapes.Controls.Add(this.radioBtnBubbleShapeRectangleRounded);
@@ -837,18 +837,18 @@ namespace BubbleExpert
             this.panelBubblesShapes.Size = new System.Drawing.Size(151, 228);
             this.panelBubblesShapes.TabIndex = 25;
             // 
-            // radioBtnBubbleShapeHexigon
+            // radioBtnBubbleShapeHexagon
             // 
-            this.radioBtnBubbleShapeHexigon.AutoSize = true;
-            this.radioBtnBubbleShapeHexigon.BackColor = System.Drawing.SystemColors.Control;
-            this.radioBtnBubbleShapeHexigon.Image = global::BubbleExpert.Properties.Resources.ShapeHexagon;
-            this.radioBtnBubbleShapeHexigon.Location = new System.Drawing.Point(80, 122);
-            this.radioBtnBubbleShapeHexigon.Name = "radioBtnBubbleShapeHexigon";
-            this.radioBtnBubbleShapeHexigon.Size = new System.Drawing.Size(50, 36);
-            this.radioBtnBubbleShapeHexigon.TabIndex = 5;
-            this.radioBtnBubbleShapeHexigon.TabStop = true;
-            this.radioBtnBubbleShapeHexigon.UseVisualStyleBackColor = false;
-            this.radioBtnBubbleShapeHexigon.Click += new System.EventHandler(this.radioBubbleShape_CheckedChanged);
+            this.radioBtnBubbleShapeHexagon.AutoSize = true;
+            this.radioBtnBubbleShapeHexagon.BackColor = System.Drawing.SystemColors.Control;
+            this.radioBtnBubbleShapeHexagon.Image = global::BubbleExpert.Properties.Resources.ShapeHexagon;
+            this.radioBtnBubbleShapeHexagon.Location = new System.Drawing.Point(80, 122);
+            this.radioBtnBubbleShapeHexagon.Name = "radioBtnBubbleShapeHexagon";
+            this.radioBtnBubbleShapeHexagon.Size = new System.Drawing.Size(50, 36);
+            this.radioBtnBubbleShapeHexagon.TabIndex = 5;
+            this.radioBtnBubbleShapeHexagon.TabStop = true;
+            this.radioBtnBubbleShapeHexagon.UseVisualStyleBackColor = false;
+            this.radioBtnBubbleShapeHexagon.Click += new System.EventHandler(this.radioBubbleShape_Click);
             // 
             // radioBtnBubbleShapePentagon
             // 
@@ -861,7 +861,7 @@ namespace BubbleExpert
             this.radioBtnBubbleShapePentagon.TabIndex = 4;
             this.radioBtnBubbleShapePentagon.TabStop = true;
             this.radioBtnBubbleShapePentagon.UseVisualStyleBackColor = false;
-            this.radioBtnBubbleShapePentagon.Click += new System.EventHandler(this.radioBubbleShape_CheckedChanged);
+            this.radioBtnBubbleShapePentagon.Click += new System.EventHandler(this.radioBubbleShape_Click);
             // 
             // radioBtnBubbleShapeTriangle
             // 
@@ -874,7 +874,7 @@ namespace BubbleExpert
             this.radioBtnBubbleShapeTriangle.TabIndex = 6;
             this.radioBtnBubbleShapeTriangle.TabStop = true;
             this.radioBtnBubbleShapeTriangle.UseVisualStyleBackColor = false;
-            this.radioBtnBubbleShapeTriangle.Click += new System.EventHandler(this.radioBubbleShape_CheckedChanged);
+            this.radioBtnBubbleShapeTriangle.Click += new System.EventHandler(this.radioBubbleShape_Click);
             // 
             // radioBtnBubbleShapeRectangleRounded
             // 
@@ -887,7 +887,7 @@ namespace BubbleExpert
             this.radioBtnBubbleShapeRectangleRounded.TabIndex = 3;
             this.radioBtnBubbleShapeRectangleRounded.TabStop = true;
             this.radioBtnBubbleShapeRectangleRounded.UseVisualStyleBackColor = false;
-            this.radioBtnBubbleShapeRectangleRounded.Click += new System.EventHandler(this.radioBubbleShape_CheckedChanged);
+            this.radioBtnBubbleShapeRectangleRounded.Click += new System.EventHandler(this.radioBubbleShape_Click);
             // 
             // radioBtnBubbleShapeRectangle
             // 
@@ -900,7 +900,7 @@ namespace BubbleExpert
             this.radioBtnBubbleShapeRectangle.TabIndex = 2;
             this.radioBtnBubbleShapeRectangle.TabStop = true;
             this.radioBtnBubbleShapeRectangle.UseVisualStyleBackColor = false;
-            this.radioBtnBubbleShapeRectangle.Click += new System.EventHandler(this.radioBubbleShape_CheckedChanged);
+            this.radioBtnBubbleShapeRectangle.Click += new System.EventHandler(this.radioBubbleShape_Click);
             // 
             // radioBtnBubbleShapeEllipse
             // 
@@ -913,7 +913,7 @@ namespace BubbleExpert
             this.radioBtnBubbleShapeEllipse.TabIndex = 1;
             this.radioBtnBubbleShapeEllipse.TabStop = true;
             this.radioBtnBubbleShapeEllipse.UseVisualStyleBackColor = false;
-            this.radioBtnBubbleShapeEllipse.Click += new System.EventHandler(this.radioBubbleShape_CheckedChanged);
+            this.radioBtnBubbleShapeEllipse.Click += new System.EventHandler(this.radioBubbleShape_Click);
             // 
             // radioBtnBubbleShapeCircle
             // 
@@ -927,7 +927,7 @@ namespace BubbleExpert
             this.radioBtnBubbleShapeCircle.TabIndex = 0;
             this.radioBtnBubbleShapeCircle.TabStop = true;
             this.radioBtnBubbleShapeCircle.UseVisualStyleBackColor = false;
-            this.radioBtnBubbleShapeCircle.Click += new System.EventHandler(this.radioBubbleShape_CheckedChanged);
+            this.radioBtnBubbleShapeCircle.Click += new System.EventHandler(this.radioBubbleShape_Click);
             // 
             // labelBubbleNumberIncrement
             // 
@@ -1072,21 +1072,21 @@ namespace BubbleExpert
             this.labelBubblePixelsSWLL.TabIndex = 65;
             this.labelBubblePixelsSWLL.Text = "pixels";
             // 
-            // label4
+            // labelLeaderLine
             // 
-            this.label4.Anchor = AnchorStyles.None;
-            this.label4.BorderStyle = BorderStyle.FixedSingle;
-            this.label4.Location = new System.Drawing.Point(-3, -1);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(198, 20);
-            this.label4.TabIndex = 66;
-            this.label4.Text = "Leader Line";
-            this.label4.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.labelLeaderLine.Anchor = AnchorStyles.None;
+            this.labelLeaderLine.BorderStyle = BorderStyle.FixedSingle;
+            this.labelLeaderLine.Location = new System.Drawing.Point(-3, -1);
+            this.labelLeaderLine.Name = "labelLeaderLine";
+            this.labelLeaderLine.Size = new System.Drawing.Size(198, 20);
+            this.labelLeaderLine.TabIndex = 66;
+            this.labelLeaderLine.Text = "Leader Line";
+            this.labelLeaderLine.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
             // panelLeaderLine
             // 
             this.panelLeaderLine.BorderStyle = BorderStyle.FixedSingle;
-            this.panelLeaderLine.Controls.Add(this.label4);
+            this.panelLeaderLine.Controls.Add(this.labelLeaderLine);
             this.panelLeaderLine.Controls.Add(this.labelBubblePixelsSWLL);
             this.panelLeaderLine.Controls.Add(this.textBoxBubbleStrokeWidthLL);
             this.panelLeaderLine.Controls.Add(this.labelBubbleStrokeWidthLL);

@@ -18,7 +18,7 @@ namespace BubbleExpert
         private RadioButton radioSubNumber;
         private TextBox textBoxBubbleStartNumber;
         private GroupBox groupBoxRadio;
-        private Button button1;
+        private Button btnAddSubBubble;
         public string subLabel = "";
 
         public frmSubBubble(ChildForm parent)
@@ -42,7 +42,7 @@ namespace BubbleExpert
             e.Handled = validateSingleLetterLC(e.KeyChar, textBoxBubbleStartLetter);
         }
 
-        private void btnResetStartNumber_KeyPress(object sender, KeyPressEventArgs e)
+        private void textBoxBubbleStartNumber_KeyPress(object sender, KeyPressEventArgs e)
         {
             e.Handled = validateInteger(e.KeyChar);
         }
@@ -102,7 +102,7 @@ namespace BubbleExpert
         /// Hands back the sub label: the letter as it is, a number after a point; an empty box
         /// gives no label.
         /// </summary>
-        private void button1_Click(object sender, EventArgs e)
+        private void btnAddSubBubble_Click(object sender, EventArgs e)
         {
             if (radioSubLetter.Checked)
                 subLabel = textBoxBubbleStartLetter.Text;
@@ -130,7 +130,7 @@ namespace BubbleExpert
             textBoxBubbleStartNumber = new TextBox();
             toolTips = new ToolTip(components);
             groupBoxRadio = new GroupBox();
-            button1 = new Button();
+            btnAddSubBubble = new Button();
             groupBoxRadio.SuspendLayout();
             SuspendLayout();
             btnResetStartLetter.BackColor = Color.White;
@@ -169,7 +169,7 @@ namespace BubbleExpert
             btnResetStartNumber.UseVisualStyleBackColor = false;
             btnResetStartNumber.Visible = false;
             btnResetStartNumber.Click += btnResetStartNumber_Click;
-            textBoxBubbleStartNumber.KeyPress += btnResetStartNumber_KeyPress;
+            textBoxBubbleStartNumber.KeyPress += textBoxBubbleStartNumber_KeyPress;
             radioSubNumber.AutoSize = true;
             radioSubNumber.Location = new Point(6, 43);
             radioSubNumber.Name = "radioSubNumber";
@@ -195,19 +195,19 @@ namespace BubbleExpert
             groupBoxRadio.Size = new Size(158, 75);
             groupBoxRadio.TabIndex = 18;
             groupBoxRadio.TabStop = false;
-            button1.BackColor = Color.White;
-            button1.Image = (Image) componentResourceManager.GetObject("button1.Image");
-            button1.Location = new Point(70, 96);
-            button1.Name = "button1";
-            button1.Size = new Size(47, 50);
-            button1.TabIndex = 19;
-            toolTips.SetToolTip(button1, "Add Sub Bubble");
-            button1.UseVisualStyleBackColor = false;
-            button1.Click += button1_Click;
+            btnAddSubBubble.BackColor = Color.White;
+            btnAddSubBubble.Image = (Image) componentResourceManager.GetObject("btnAddSubBubble.Image");
+            btnAddSubBubble.Location = new Point(70, 96);
+            btnAddSubBubble.Name = "btnAddSubBubble";
+            btnAddSubBubble.Size = new Size(47, 50);
+            btnAddSubBubble.TabIndex = 19;
+            toolTips.SetToolTip(btnAddSubBubble, "Add Sub Bubble");
+            btnAddSubBubble.UseVisualStyleBackColor = false;
+            btnAddSubBubble.Click += btnAddSubBubble_Click;
             AutoScaleDimensions = new SizeF(6f, 13f);
             AutoScaleMode = AutoScaleMode.Font;
             ClientSize = new Size(176, 158);
-            Controls.Add(button1);
+            Controls.Add(btnAddSubBubble);
             Controls.Add(groupBoxRadio);
             Icon = (Icon) componentResourceManager.GetObject("$this.Icon");
             MaximizeBox = false;

@@ -45,7 +45,7 @@ namespace BubbleExpert.Tests
             {
                 shown = Ui.Get<TextBox>(f, "textBoxBubbleStartLetter").Visible && Ui.Get<Button>(f, "btnResetStartLetter").Visible;
                 Ui.Get<Button>(f, "btnResetStartLetter").PerformClick();
-                Ui.Get<Button>(f, "button1").PerformClick();
+                Ui.Get<Button>(f, "btnAddSubBubble").PerformClick();
             });
 
             Ui.Click(child, 1500, 3000);
@@ -67,7 +67,7 @@ namespace BubbleExpert.Tests
                 Ui.Get<RadioButton>(f, "radioSubNumber").PerformClick();
                 letterHidden = !Ui.Get<TextBox>(f, "textBoxBubbleStartLetter").Visible && Ui.Get<Button>(f, "btnResetStartNumber").Visible;
                 Ui.Get<TextBox>(f, "textBoxBubbleStartNumber").Text = "1";
-                Ui.Get<Button>(f, "button1").PerformClick();
+                Ui.Get<Button>(f, "btnAddSubBubble").PerformClick();
             });
 
             Ui.Click(child, 1500, 3000);
@@ -82,7 +82,7 @@ namespace BubbleExpert.Tests
         {
             AppForm app = Ui.StartApp();
             ChildForm child = bubbleFour(app);
-            answer(f => Ui.Get<Button>(f, "button1").PerformClick());
+            answer(f => Ui.Get<Button>(f, "btnAddSubBubble").PerformClick());
             Ui.Click(child, 1500, 3000);
             Assert.Equal("4", label(child));
 
